@@ -1,0 +1,48 @@
+using Core.Cells;
+using Core.Models;
+using Xamarin.Forms;
+
+namespace Core.TemplateSelectors
+{
+    public class RecadoDetalheTemplateSelector : DataTemplateSelector
+    {
+        readonly DataTemplate _enviado;
+        readonly DataTemplate _recebido;
+        readonly DataTemplate _recebidoConfirmacao;
+
+        public RecadoDetalheTemplateSelector()
+        {
+            _enviado = new DataTemplate(typeof(RecadoEnviadoCell));
+            _recebido = new DataTemplate(typeof(RecadoRecebidoCell));
+            _recebidoConfirmacao = new DataTemplate(typeof(RecadoRecebidoConfirmacaoCell));
+        }
+
+        protected override DataTemplate OnSelectTemplate(object item, BindableObject container)
+        {
+            // Items that are not message models, and null, get no cell layout.
+            var view = item as RecadoMensagemModel;
+            if (view == null)
+            {
+                return null;
+            }
+
+            // NrTipo 1 is checked first, so such a message uses the sent layout even when it asks
+            // for confirmation.
+            if (view.NrTipo == 1)
+            {
+                return _enviado;
+            }
+
+            if (view.SnSolicitaConfirmacao)
+            {
+                return _recebidoConfirmacao;
+            }
+
+            // The shared template is handed the list's binding context before it is returned, so
+            // the received cell can reach the page model. Only this branch sets it.
+            _recebido.SetValue(BindableViewCell.ParentBindingContextProperty, container.BindingContext);
+
+            return _recebido;
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Core.Views
+{
+    [XamlFilePath("Views/AulaListaView.xaml")]
+    public partial class AulaListaView : ContentPage
+    {
+        public AulaListaView()
+        {
+            // Loads the XAML layout; without it the page shows nothing.
+            InitializeComponent();
+        }
+    }
+}

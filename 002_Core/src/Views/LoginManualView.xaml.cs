@@ -1,0 +1,19 @@
+using Core.Controls;
+using Core.Converters;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Core.Views
+{
+    [XamlFilePath("Views/LoginManualView.xaml")]
+    public partial class LoginManualView : ContentPage
+    {
+        public LoginManualView()
+        {
+            InitializeComponent();
+
+            // The page shows its own header image and Voltar button instead.
+            NavigationPage.SetHasNavigationBar(this, false);
+        }
+    }
+}
