@@ -11,7 +11,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Core
 {
-    [XamlFilePath("App.xaml")]
     public partial class App : Application
     {
         public static IContainer Container { get; private set; }

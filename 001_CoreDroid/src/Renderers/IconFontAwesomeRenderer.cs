@@ -7,6 +7,7 @@ using Core.Droid.Renderers;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
+using Label = Xamarin.Forms.Label;
 
 [assembly: ExportRenderer(typeof(Label), typeof(IconFontAwesomeRenderer))]
 

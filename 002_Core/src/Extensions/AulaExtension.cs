@@ -16,8 +16,8 @@ namespace Core.Extensions
             return aulas
                 .GroupBy(a => a.DsEtapaDescricao)
                 .Select(grupo => new GrupoAulaDTO(
-                    key: grupo.Key,
-                    enumerable: grupo.ToList()
+                    titulo: grupo.Key,
+                    aulas: grupo.ToList()
                 ))
                 .ToList();
         }

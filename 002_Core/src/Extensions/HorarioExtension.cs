@@ -16,8 +16,8 @@ namespace Core.Extensions
             return horarios
                 .GroupBy(h => h.DsDiaSemana)
                 .Select(grupo => new GrupoHorarioDTO(
-                    semana: grupo.Key,
-                    horarioModel: grupo.ToList()
+                    dsDiaSemana: grupo.Key,
+                    horarios: grupo.ToList()
                 ))
                 .ToList();
         }

@@ -15,8 +15,8 @@ namespace Core.Extensions
             return matriculas
                 .GroupBy(m => m.DsAnosemestre)
                 .Select(grupo => new MatriculaListaGrupoDTO(
-                    ano: grupo.Key,
-                    matricula: grupo.ToList()
+                    anoSemestre: grupo.Key,
+                    matriculas: grupo.ToList()
                 ))
                 .ToList();
         }

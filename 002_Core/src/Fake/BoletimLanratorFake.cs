@@ -136,5 +136,7 @@ namespace Core.Fake
                 Professor = "Renato Alves Duarte",
             };
         }
+
+        public IList<BoletimListaGrupoDTO> CarregarDetalhesDisciplina(TurmaEtapaModel turmaEtapaModel, DisciplinaModel disciplinaModel, PessoaModel pessoaModel) => CarregaDados();
     }
 }

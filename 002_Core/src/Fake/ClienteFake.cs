@@ -24,5 +24,9 @@ namespace Core.Fake
         {
             return Clientes.Where(c => c.CdCliente == 1).FirstOrDefault();
         }
+
+        public ClienteModel CarregarPorId(int id) => Clientes.Where(c => c.CdCliente == id).FirstOrDefault();
+
+        public System.Threading.Tasks.Task Sincronizar(IList<Cliente> clientes) => System.Threading.Tasks.Task.CompletedTask;
     }
 }

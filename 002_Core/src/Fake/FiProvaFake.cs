@@ -33,5 +33,8 @@ namespace Core.Fake
                 .OrderBy(p => p.DtProva)
                 .ToList();
         }
+
+        public int CarregarTotalNaoLidoPorTurmaDisciplinaPessoa(TurmaEtapaModel turmaEtapaModel, DisciplinaModel disciplinaModel, PessoaModel pessoaModel) =>
+            CarregarPorTurmaDisciplinaPessoa(turmaEtapaModel, disciplinaModel, pessoaModel).Count(p => !p.SnLido);
     }
 }

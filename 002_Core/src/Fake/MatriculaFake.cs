@@ -64,5 +64,7 @@ namespace Core.Fake
                 .Where(m => m.CdMatricula == id)
                 .FirstOrDefault();
         }
+
+        public System.Threading.Tasks.Task Sincronizar(IList<Matricula> matriculas) => System.Threading.Tasks.Task.CompletedTask;
     }
 }

@@ -52,5 +52,12 @@ namespace Core.Fake
         {
             
         }
+
+        public IList<DTOs.MatriculaDTO> CarregarMatriculasPessoaDTO(PessoaModel pessoaModel, MatriculaModel matriculaModelSelecionada) =>
+            CarregarMatriculasPessoa(pessoaModel).Select(m => new DTOs.MatriculaDTO { CdMatricula = m.CdMatricula, SnLido = true, SnSelecionado = m.CdMatricula == matriculaModelSelecionada?.CdMatricula }).ToList();
+
+        public MatriculaModel CarregarPorId(int id) => _matriculas.Where(m => m.CdMatricula == id).FirstOrDefault();
+
+        public System.Threading.Tasks.Task Sincronizar(IList<Matricula> matriculas) => System.Threading.Tasks.Task.CompletedTask;
     }
 }

@@ -44,5 +44,7 @@ namespace Core.Fake
                 .Where(e => e.CdTurmaEtapa == id)
                 .FirstOrDefault();
         }
+
+        public System.Threading.Tasks.Task Sincronizar(IList<TurmasEtapa> turmasEtapas) => System.Threading.Tasks.Task.CompletedTask;
     }
 }

@@ -26,5 +26,9 @@ namespace Core.Fake
                 .Where(t => t.CdTurma == 1)
                 .FirstOrDefault();
         }
+
+        public TurmaModel CarregarPorId(int id) => Turmas.Where(t => t.CdTurma == id).FirstOrDefault();
+
+        public System.Threading.Tasks.Task Sincronizar(IList<Turma> turmas) => System.Threading.Tasks.Task.CompletedTask;
     }
 }

@@ -13,8 +13,6 @@ namespace Core.Interfaces
     {
         IList<RecadoChatModel> CarregarChats(int cdResponsavel, int cdAluno);
 
-        IList<RecadoMensagemModel> CarregaRecados();
-
         RecadoChatModel CarregarPorId(string id);
 
         /// <summary>

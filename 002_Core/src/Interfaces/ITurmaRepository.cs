@@ -10,8 +10,6 @@ namespace Core.Interfaces
     /// </summary>
     public interface ITurmaRepository
     {
-        TurmaModel GetPadrao();
-
         TurmaModel CarregarPorId(int id);
         
         Task Sincronizar(IList<Turma> turmas);

@@ -63,7 +63,8 @@ namespace Core.Plugins
             }
 
             // A new Refit client is built on every call, and all of them share one HttpClient.
-            return RestService.For<TService>(_httpClient);
+            // Newtonsoft, so the DTOs' [JsonProperty] names are the ones sent and read.
+            return RestService.For<TService>(_httpClient, new RefitSettings { ContentSerializer = new NewtonsoftJsonContentSerializer() });
         }
 
         private HttpClient InstanciarHttpClient()

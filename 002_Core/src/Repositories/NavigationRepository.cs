@@ -368,7 +368,7 @@ namespace Core.Repositories
 
                 var detailPage = masterDetail.Detail;
                 var navigationPage = detailPage?.Navigation;
-                IList<Page> stack = navigationPage?.NavigationStack;
+                IReadOnlyList<Page> stack = navigationPage?.NavigationStack;
                 // Last throws on an empty stack; the catch then returns null.
                 page = stack?.Last();
             }
@@ -391,7 +391,7 @@ namespace Core.Repositories
 
                 var detailPage = masterDetail.Detail;
                 var navigationPage = detailPage?.Navigation;
-                IList<Page> stack = navigationPage?.NavigationStack;
+                IReadOnlyList<Page> stack = navigationPage?.NavigationStack;
                 var page = stack?.Last();
                 if(page == null) { return viewModel; }
 

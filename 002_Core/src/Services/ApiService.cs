@@ -56,7 +56,8 @@ namespace Core.Services
         readonly ITarefaRepository _tarefa;
         readonly IMenuCustomizadoRepository _menuCustomizado;
 
-        const string _url = "https://app.talvaren.example";
+        // The setting API_URL (environment variable) overrides the shipped address.
+        internal static readonly string _url = Environment.GetEnvironmentVariable("API_URL")?.TrimEnd('/') ?? "https://app.talvaren.example";
 
         public ApiService(IControleConteudoRepository controleConteudo,
                           IClienteRepository cliente,

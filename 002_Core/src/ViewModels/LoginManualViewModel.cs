@@ -1,5 +1,6 @@
 using Core.DTOs.Api;
 using Core.Helpers;
+using Cliente = Core.Helpers.Cliente;
 using Core.Interfaces;
 using Core.Plugins;
 using System;

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Core.Views
 {
-    [XamlFilePath("Views/AulaListaView.xaml")]
     public partial class AulaListaView : ContentPage
     {
         public AulaListaView()

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Core.Views
 {
-    [XamlFilePath("Views/LoginManualView.xaml")]
     public partial class LoginManualView : ContentPage
     {
         public LoginManualView()

@@ -185,3 +185,94 @@ namespace Core.DTOs.Api
 		public bool SnAtivo { get; set; }
 	}
 }
+
+namespace Core.DTOs.Api
+{
+    /// <summary>
+    /// Reply of login, sincronizacao, controle-conteudo, visitante and recado. Only Sucesso is read
+    /// by every caller; Resultado is read when Sucesso is true.
+    /// </summary>
+    public class RecebeSincronizacaoDTOApi
+    {
+        [JsonProperty("sucesso")]
+        public bool Sucesso { get; set; }
+
+        [JsonProperty("resultado")]
+        public ResultadoSincronizacao Resultado { get; set; }
+    }
+
+    /// <summary>
+    /// Everything one sync reply carries. The app saves the lists in this order and iterates each
+    /// without a null check, so every list must be present (possibly empty). DtSincronizacao is the
+    /// server's now: the next dt_base and the date grades and due dates are compared with.
+    /// </summary>
+    public class ResultadoSincronizacao
+    {
+        [JsonProperty("dt_sincronizacao")]
+        public System.DateTimeOffset DtSincronizacao { get; set; }
+        [JsonProperty("controle_conteudos_sincronizados")]
+        public System.Collections.Generic.IList<ControleConteudoSincronizado> ControleConteudosSincronizados { get; set; }
+        [JsonProperty("parametros_app")]
+        public System.Collections.Generic.IList<ParametroApp> ParametrosApp { get; set; }
+        [JsonProperty("clientes")]
+        public System.Collections.Generic.IList<Cliente> Clientes { get; set; }
+        [JsonProperty("parametros_cliente")]
+        public System.Collections.Generic.IList<ParametroCliente> ParametrosCliente { get; set; }
+        [JsonProperty("pessoas")]
+        public System.Collections.Generic.IList<Pessoa> Pessoas { get; set; }
+        [JsonProperty("cursos")]
+        public System.Collections.Generic.IList<Curso> Cursos { get; set; }
+        [JsonProperty("turmas")]
+        public System.Collections.Generic.IList<Turma> Turmas { get; set; }
+        [JsonProperty("matriculas")]
+        public System.Collections.Generic.IList<Matricula> Matriculas { get; set; }
+        [JsonProperty("menus")]
+        public System.Collections.Generic.IList<Menu> Menus { get; set; }
+        [JsonProperty("mensalidades")]
+        public System.Collections.Generic.IList<Mensalidade> Mensalidades { get; set; }
+        [JsonProperty("recado_categorias")]
+        public System.Collections.Generic.IList<RecadoCategoria> RecadoCategorias { get; set; }
+        [JsonProperty("recado_origens_destinos")]
+        public System.Collections.Generic.IList<RecadoOrigenDestino> RecadoOrigensDestinos { get; set; }
+        [JsonProperty("recado_chats")]
+        public System.Collections.Generic.IList<RecadoChat> RecadoChats { get; set; }
+        [JsonProperty("noticias")]
+        public System.Collections.Generic.IList<Noticia> Noticias { get; set; }
+        [JsonProperty("avaliacoes_institucionais")]
+        public System.Collections.Generic.IList<AvaliacaoInstitucional> AvaliacoesInstitucionais { get; set; }
+        [JsonProperty("linha_tempo")]
+        public System.Collections.Generic.IList<LinhaTempo> LinhaTempo { get; set; }
+        [JsonProperty("etapas")]
+        public System.Collections.Generic.IList<Etapa> Etapas { get; set; }
+        [JsonProperty("disciplinas_boletim")]
+        public System.Collections.Generic.IList<DisciplinaBoletim> DisciplinasBoletim { get; set; }
+        [JsonProperty("disciplinas_aula")]
+        public System.Collections.Generic.IList<DisciplinaAula> DisciplinasAula { get; set; }
+        [JsonProperty("disciplinas_material_apoio")]
+        public System.Collections.Generic.IList<DisciplinaMaterialApoio> DisciplinasMaterialApoio { get; set; }
+        [JsonProperty("provas")]
+        public System.Collections.Generic.IList<Prova> Provas { get; set; }
+        [JsonProperty("medias")]
+        public System.Collections.Generic.IList<Media> Medias { get; set; }
+        [JsonProperty("parecer_descritivo")]
+        public System.Collections.Generic.IList<ParecerDescritivo> ParecerDescritivo { get; set; }
+        [JsonProperty("aulas")]
+        public System.Collections.Generic.IList<Aula> Aulas { get; set; }
+        [JsonProperty("materiais_apoio")]
+        public System.Collections.Generic.IList<MaterialApoio> MateriaisApoio { get; set; }
+        [JsonProperty("materiais_apoio_arquivos")]
+        public System.Collections.Generic.IList<MaterialApoioArquivo> MateriaisApoioArquivos { get; set; }
+        [JsonProperty("horarios")]
+        public System.Collections.Generic.IList<Horario> Horarios { get; set; }
+        [JsonProperty("cantina_saldos")]
+        public System.Collections.Generic.IList<CantinaSaldo> CantinaSaldos { get; set; }
+        [JsonProperty("cantina_extratos_consumo")]
+        public System.Collections.Generic.IList<CantinaExtratoConsumo> CantinaExtratosConsumo { get; set; }
+        [JsonProperty("rotinas")]
+        public System.Collections.Generic.IList<Rotina> Rotinas { get; set; }
+        [JsonProperty("tarefas")]
+        public System.Collections.Generic.IList<Tarefa> Tarefas { get; set; }
+        [JsonProperty("menus_customizados")]
+        public System.Collections.Generic.IList<MenuCustomizado> MenusCustomizados { get; set; }
+    }
+}

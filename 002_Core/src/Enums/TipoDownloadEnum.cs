@@ -1,0 +1,6 @@
+namespace Core.Enums
+{
+    public enum TipoDownloadEnum
+    {
+    }
+}
