@@ -16,7 +16,7 @@ using Xamarin.Forms.Platform.Android;
 
 namespace Core.Droid
 {
-    [Activity(Label = "Talvaren", Icon = "@drawable/logo_app", MainLauncher = true, LaunchMode = LaunchMode.SingleTop,
+    [Activity(Name = "com.talvaren.app.MainActivity", Label = "Talvaren", Icon = "@drawable/logo_app", MainLauncher = true, LaunchMode = LaunchMode.SingleTop,
         ConfigurationChanges = ConfigChanges.ScreenSize | ConfigChanges.Orientation | ConfigChanges.UiMode | ConfigChanges.ScreenLayout | ConfigChanges.SmallestScreenSize)]
     public class MainActivity : FormsAppCompatActivity, IMainPagePlatform, IDeviceInfoId
     {

@@ -109,6 +109,7 @@ namespace Android.App
     public sealed class ActivityAttribute : Attribute
     {
         public string Label { get; set; }
+        public string Name { get; set; }
         public string Icon { get; set; }
         public string Theme { get; set; }
         public bool MainLauncher { get; set; }
