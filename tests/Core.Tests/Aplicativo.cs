@@ -1,0 +1,61 @@
+using System;
+using System.Linq;
+using Core.ViewModels;
+using Phone;
+using Xamarin.Forms;
+
+namespace Core.Tests
+{
+    /// <summary>
+    /// Starts the app on a fresh stand-in phone against the server stand-in, and acts as the user
+    /// through the app's own pages and view models.
+    /// </summary>
+    public static class Aplicativo
+    {
+        public const string Instituicao = "501";
+
+        /// <summary>A new phone with the app started from its launcher activity.</summary>
+        public static Telefone Iniciar()
+        {
+            _ = Servidor.Url;
+            var telefone = new Telefone();
+            telefone.Iniciar();
+            return telefone;
+        }
+
+        /// <summary>The view model of the page on top.</summary>
+        public static T ViewModel<T>(this Telefone telefone) where T : BaseViewModel
+            => (T)telefone.Pagina?.BindingContext ?? throw new InvalidOperationException("On screen: " + telefone.Tela);
+
+        /// <summary>Runs a command of the page on top as a tap would, then waits until idle.</summary>
+        public static void Tocar(this Telefone telefone, System.Windows.Input.ICommand comando, object parametro = null)
+            => telefone.NoPrincipal(() => comando.Execute(parametro));
+
+        /// <summary>From the login page: "Entrar", the fields typed, "Entrar" again.</summary>
+        public static void LoginManual(this Telefone telefone, string usuario, string senha, string instituicao = Instituicao)
+        {
+            telefone.Tocar(telefone.ViewModel<LoginViewModel>().LoginManualCommand);
+            var manual = telefone.ViewModel<LoginManualViewModel>();
+            telefone.NoPrincipal(() =>
+            {
+                manual.Usuario = usuario;
+                manual.Senha = senha;
+                manual.Instituicao = instituicao;
+            });
+            telefone.Tocar(manual.LogarCommand);
+        }
+
+        /// <summary>
+        /// A phone signed in as the guardian of the seed (or <paramref name="usuario"/>), with the
+        /// notification prompt answered, on the synced timeline.
+        /// </summary>
+        public static Telefone Logado(string usuario = "marina", string senha = "talvaren123", bool ativarNotificacoes = true)
+        {
+            var telefone = Iniciar();
+            telefone.LoginManual(usuario, senha);
+            var push = telefone.ViewModel<SolicitarPushNotificationViewModel>();
+            telefone.Tocar(ativarNotificacoes ? push.AtivarNotificacaoCommand : push.DesativarNotificacaoCommand);
+            return telefone;
+        }
+    }
+}
