@@ -69,11 +69,15 @@ namespace AndroidX.Core.Content
 
 namespace Xamarin.Android.Net
 {
-    // A plain HttpClientHandler; a connection that fails surfaces as WebException, as on Android.
+    // A plain HttpClientHandler; a connection that fails surfaces as WebException, as on Android,
+    // and so does every request while the phone has no network (Offline, set by the phone).
     public class AndroidClientHandler : HttpClientHandler
     {
+        public static bool Offline;
+
         protected override async Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
         {
+            if (Offline) throw new WebException($"Unable to resolve host \"{request.RequestUri.Host}\": No address associated with hostname", WebExceptionStatus.NameResolutionFailure);
             try { return await base.SendAsync(request, cancellationToken); }
             catch (HttpRequestException e) { throw new WebException(e.Message, e, WebExceptionStatus.ConnectFailure, null); }
         }

@@ -1,5 +1,6 @@
 // Stands in for Android.Webkit and Android.Net of Mono.Android: a web view that keeps its settings, history and
-// listeners (the phone fires downloads and file choosers through them), cookies, MIME types, file names, URIs.
+// listeners (the phone fires downloads and file choosers through them) and tells its client each page it finished,
+// cookies, MIME types, file names, URIs.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -49,17 +50,19 @@ namespace Android.Webkit
         public WebSettings Settings { get; } = new WebSettings();
         public IDownloadListener DownloadListener { get; private set; }
         public WebChromeClient ChromeClient { get; private set; }
+        public WebViewClient Client { get; private set; }
         public string Url => _atual >= 0 ? _history[_atual] : null;
         public int Reloads { get; private set; }
 
         public void SetDownloadListener(IDownloadListener listener) => DownloadListener = listener;
         public void SetWebChromeClient(WebChromeClient client) => ChromeClient = client;
-        public void LoadUrl(string url) { _history.RemoveRange(_atual + 1, _history.Count - _atual - 1); _history.Add(url); _atual++; }
-        public void Reload() => Reloads++;
+        public void SetWebViewClient(WebViewClient client) => Client = client;
+        public void LoadUrl(string url) { _history.RemoveRange(_atual + 1, _history.Count - _atual - 1); _history.Add(url); _atual++; Client?.OnPageFinished(this, Url); }
+        public void Reload() { Reloads++; Client?.OnPageFinished(this, Url); }
         public bool CanGoBack() => _atual > 0;
-        public void GoBack() { if (CanGoBack()) _atual--; }
+        public void GoBack() { if (CanGoBack()) { _atual--; Client?.OnPageFinished(this, Url); } }
         public bool CanGoForward() => _atual < _history.Count - 1;
-        public void GoForward() { if (CanGoForward()) _atual++; }
+        public void GoForward() { if (CanGoForward()) { _atual++; Client?.OnPageFinished(this, Url); } }
 
         // What was last touched (a link the phone taps: Extra is its URL).
         public HitTestResult LastHit { get; set; } = new HitTestResult();
@@ -69,6 +72,11 @@ namespace Android.Webkit
         {
             public string Extra { get; set; }
         }
+    }
+
+    public class WebViewClient : Java.Lang.Object
+    {
+        public virtual void OnPageFinished(WebView view, string url) { }
     }
 
     public class WebChromeClient : Java.Lang.Object

@@ -42,10 +42,13 @@ namespace Phone
                          .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.NonPublic)).Where(f => f.Name == "_instance"))
                 campo.SetValue(null, null);
             DeviceState.Reset();
+            Xamarin.Android.Net.AndroidClientHandler.Offline = false;
             lock (NotificationManager.Active) NotificationManager.Active.Clear();
             lock (Context.StartedIntents) Context.StartedIntents.Clear();
             lock (Context.Receivers) Context.Receivers.Clear();
             ClipboardManager.Clip = null;
+            lock (Android.Content.PM.PackageManager.Openable) Android.Content.PM.PackageManager.Openable.Clear();
+            lock (DownloadManager.Downloads) DownloadManager.Downloads.Clear();
             Android.App.Application.Context = new Android.App.Application();
             Context.ActivityLauncher = Lancar;
             MainLoop.Ran += () =>
@@ -186,7 +189,11 @@ namespace Phone
             => new[] { elemento }.Concat(((IElementController)elemento).LogicalChildren.SelectMany(Elementos));
 
         /// <summary>The network the phone has (NetworkAccess.Internet, NetworkAccess.None...).</summary>
-        public NetworkAccess Rede { get => DeviceState.NetworkAccess; set => DeviceState.NetworkAccess = value; }
+        public NetworkAccess Rede
+        {
+            get => DeviceState.NetworkAccess;
+            set { DeviceState.NetworkAccess = value; Xamarin.Android.Net.AndroidClientHandler.Offline = value != NetworkAccess.Internet; }
+        }
 
         /// <summary>Sets a permission's status now and what the user answers when asked for it.</summary>
         public void Permissao<TPermissao>(PermissionStatus atual, PermissionStatus resposta = PermissionStatus.Granted) where TPermissao : Permissions.BasePermission

@@ -110,6 +110,15 @@ class Dados
         }
     }
 
+    /// <summary>The device tokens the app has sent, as stored (nothing in the app reads them back).</summary>
+    public JsonNode Tokens()
+    {
+        lock (_trava)
+        {
+            return new JsonArray(_tokens.Values.Select(t => t.DeepClone()).ToArray());
+        }
+    }
+
     public JsonNode ControleConteudo(JsonNode corpo, string dsFiltro)
     {
         Filtro(dsFiltro);

@@ -50,6 +50,8 @@ app.MapGet(v3 + "/link-recurso", async c =>
         string.IsNullOrEmpty(q["cd_app_perfil_menu_customizado"]) ? null : Inteiro(q["cd_app_perfil_menu_customizado"], "cd_app_perfil_menu_customizado")));
 });
 
+// Not called by the app: what the server stored of the device tokens (sn_notificacao per person), for checking.
+app.MapGet("/tokens", async c => await Responder(c, dados.Tokens()));
 app.MapGet("/foto-perfil/{cd:int}", (int cd) => Imagem(dados.Pessoa(cd) ?? throw new ErroApi(404, "Pessoa não encontrada."), cd));
 app.MapGet("/foto-cliente/{cd:int}", (int cd) => Imagem(dados.Cliente(cd) ?? throw new ErroApi(404, "Instituição não encontrada."), cd + 7));
 app.MapGet("/material-arquivo/{cd:int}", (int cd) =>

@@ -101,7 +101,7 @@ namespace Xamarin.Forms.Platform.Android
         void AtualizarTexto() => Control.Text = Element.FormattedText?.ToString() ?? Element.Text;
     }
 
-    /// <summary>A native WebView loading the element's URL source, with Navigating/Navigated sent back as the page loads.</summary>
+    /// <summary>A native WebView loading the element's URL source (Navigating sent first), with Navigated sent after each page it finishes.</summary>
     public class WebViewRenderer : ViewRenderer<WebView, AWebView>
     {
         public WebViewRenderer(Context context) : base(context) { }
@@ -109,7 +109,11 @@ namespace Xamarin.Forms.Platform.Android
         protected override void OnElementChanged(ElementChangedEventArgs<WebView> e)
         {
             base.OnElementChanged(e);
-            if (Control == null) SetNativeControl(new AWebView(Context));
+            if (Control == null)
+            {
+                SetNativeControl(new AWebView(Context));
+                Control.SetWebViewClient(new Cliente(this));
+            }
             if (e.NewElement != null) Carregar();
         }
 
@@ -130,10 +134,22 @@ namespace Xamarin.Forms.Platform.Android
                 controlador.SendNavigating(indo);
                 if (indo.Cancel || Control == null) return;
                 Control.LoadUrl(fonte.Url);
-                controlador.CanGoBack = Control.CanGoBack();
-                controlador.CanGoForward = Control.CanGoForward();
-                controlador.SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, fonte, fonte.Url, WebNavigationResult.Success));
             });
+        }
+
+        // A page finished (loaded, reloaded, back or forward): the element hears where it is now.
+        class Cliente : global::Android.Webkit.WebViewClient
+        {
+            readonly WebViewRenderer _renderer;
+            public Cliente(WebViewRenderer renderer) { _renderer = renderer; }
+
+            public override void OnPageFinished(AWebView view, string url)
+            {
+                if (!(_renderer.Element is IWebViewController controlador)) return;
+                controlador.CanGoBack = view.CanGoBack();
+                controlador.CanGoForward = view.CanGoForward();
+                controlador.SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, new UrlWebViewSource { Url = url }, url, WebNavigationResult.Success));
+            }
         }
     }
 

@@ -63,8 +63,9 @@ namespace Core.Plugins
             }
 
             // A new Refit client is built on every call, and all of them share one HttpClient.
-            // Newtonsoft, so the DTOs' [JsonProperty] names are the ones sent and read.
-            return RestService.For<TService>(_httpClient, new RefitSettings { ContentSerializer = new NewtonsoftJsonContentSerializer() });
+            // Newtonsoft, so the DTOs' [JsonProperty] names are the ones sent and read. A failed
+            // connection surfaces as thrown (WebException), not wrapped, as the callers test for it.
+            return RestService.For<TService>(_httpClient, new RefitSettings { ContentSerializer = new NewtonsoftJsonContentSerializer(), TransportExceptionFactory = (requisicao, excecao, token) => excecao });
         }
 
         private HttpClient InstanciarHttpClient()

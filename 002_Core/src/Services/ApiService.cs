@@ -57,7 +57,7 @@ namespace Core.Services
         readonly IMenuCustomizadoRepository _menuCustomizado;
 
         // The setting API_URL (environment variable) overrides the shipped address.
-        internal static readonly string _url = Environment.GetEnvironmentVariable("API_URL")?.TrimEnd('/') ?? "https://app.talvaren.example";
+        internal static string _url => Environment.GetEnvironmentVariable("API_URL")?.TrimEnd('/') ?? "https://app.talvaren.example";
 
         public ApiService(IControleConteudoRepository controleConteudo,
                           IClienteRepository cliente,

@@ -211,13 +211,9 @@ namespace Core.ViewModels
 
                 _mainPagePlatform.ConfigurarTema(item.ObjPerfil.ObjPessoa.ObjCliente.DsTemaChave);
 
-                // Android skips the header refresh and the timeline here. Other platforms update
-                // both right away.
-                if (Device.RuntimePlatform != Device.Android)
-                {
-                    SelecionaConta(item.ObjPerfil.ObjPessoa);
-                    await _navigation.ChangeDetail<TimelineViewModel>("Linha do tempo", true);
-                }
+                // The header, the menus and the timeline are rebuilt for the new profile.
+                SelecionaConta(item.ObjPerfil.ObjPessoa);
+                await _navigation.ChangeDetail<TimelineViewModel>("Linha do tempo", true);
 
                 return;
             }

@@ -509,6 +509,10 @@ namespace Core.ViewModels
                     break;
 
                 case RegraNotificacaoEnum.AvaliacaoInstitucional:
+                    if(linhaTempoModel.CdTurma != null)
+                    {
+                        tmpParametros.Add("cd_turma", linhaTempoModel.CdTurma.Value.ToString());
+                    }
                     if(linhaTempoModel.CdTurmaEtapa != null)
                     {
                         tmpParametros.Add("cd_turma_etapa", linhaTempoModel.CdTurmaEtapa.Value.ToString());
