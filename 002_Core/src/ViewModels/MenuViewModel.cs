@@ -206,6 +206,7 @@ namespace Core.ViewModels
                 // Saves the profile before switching the theme, so later loads of the
                 // configuration see the new profile.
                 _configuracao.SalvarPerfilSelecionado(item.ObjPerfil);
+                ((App)Application.Current).ConfigurarTema();
 
                 App.Tema = item.ObjPerfil.ObjPessoa.ObjCliente.DsTemaChave;
 

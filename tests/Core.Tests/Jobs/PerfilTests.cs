@@ -56,6 +56,7 @@ namespace Core.Tests.Jobs
 
             TocarPerfil(telefone, "Lucas Costa");
             Assert.Equal(("Lucas Costa", "#FF2196F3"), (Menu.NomeAluno, telefone.Atividade.Window.StatusBarColor.ToString()));
+            Assert.Equal(Xamarin.Forms.Color.FromHex("2196F3"), Xamarin.Forms.Application.Current.Resources["CorPrincipal"]);
 
             TocarPerfil(telefone, "Gerenciar perfis");
             var gerenciar = telefone.ViewModel<GerenciarPerfilViewModel>();

@@ -112,6 +112,14 @@ namespace Core.Tests.Jobs
             Assert.Equal(mensagens, detalhe.Recados.Sum(g => g.Count));
             Assert.Equal(noServidor, MensagensNoServidor().Count);
 
+            telefone.Rede = Xamarin.Essentials.NetworkAccess.None;
+            telefone.NoPrincipal(() => detalhe.MeMensagem = "Sem rede");
+            telefone.Tocar(detalhe.EnviarCommand);
+            telefone.Rede = Xamarin.Essentials.NetworkAccess.Internet;
+            Assert.Equal("Ops, algo está errado: Não foi possível enviar o recado. Aguarde alguns instantes e tente novamente. [Ok, entendi]", telefone.Dialogo?.ToString());
+            telefone.Responder("Ok, entendi");
+            Assert.Equal(noServidor, MensagensNoServidor().Count);
+
             var texto = "Autorização assinada, devolvo amanhã. " + Guid.NewGuid().ToString("N").Substring(0, 6);
             telefone.NoPrincipal(() => detalhe.MeMensagem = texto);
             telefone.Tocar(detalhe.EnviarCommand);
