@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Core.ViewModels;
 using Phone;
@@ -30,6 +31,19 @@ namespace Core.Tests
         /// <summary>Runs a command of the page on top as a tap would, then waits until idle.</summary>
         public static void Tocar(this Telefone telefone, System.Windows.Input.ICommand comando, object parametro = null)
             => telefone.NoPrincipal(() => comando.Execute(parametro));
+
+        /// <summary>The side menu's view model.</summary>
+        public static MenuViewModel MenuLateral => (MenuViewModel)((MasterDetailPage)Application.Current.MainPage).Master.BindingContext;
+
+        /// <summary>Taps the side menu's item of <paramref name="chave"/>.</summary>
+        public static void AbrirMenu(this Telefone telefone, string chave)
+            => telefone.Tocar(MenuLateral.ItemSelecionadoCommand, MenuLateral.Menus.SelectMany(g => g).First(m => m.DsChave == chave));
+
+        /// <summary>The native view drawing the first <typeparamref name="T"/> of the page on top.</summary>
+        public static dynamic Nativo<T>(this Telefone telefone) where T : VisualElement
+            => ((dynamic)Xamarin.Forms.Platform.Android.Platform.GetRenderer(Elementos(telefone.Pagina).OfType<T>().First())).Control;
+
+        static IEnumerable<Element> Elementos(Element e) => new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Elementos));
 
         /// <summary>From the login page: "Entrar", the fields typed, "Entrar" again.</summary>
         public static void LoginManual(this Telefone telefone, string usuario, string senha, string instituicao = Instituicao)

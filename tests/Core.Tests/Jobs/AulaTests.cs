@@ -4,17 +4,17 @@ using Core.ViewModels;
 using Phone;
 using Xamarin.Forms;
 using Xunit;
+using static Core.Tests.Aplicativo;
 
 namespace Core.Tests.Jobs
 {
     public class AulaTests
     {
-        static MenuViewModel Menu => (MenuViewModel)((FlyoutPage)Application.Current.MainPage).Flyout.BindingContext;
 
         /// <summary>Opens the lessons (or taps a term's tab) and waits while the term loads.</summary>
         static AulaTabViewModel Aulas(Telefone telefone, string aba = null)
         {
-            if (aba == null) telefone.Tocar(Menu.ItemSelecionadoCommand, Menu.Menus.SelectMany(g => g).First(m => m.DsChave == "MENU-AULA"));
+            if (aba == null) telefone.Tocar(MenuLateral.ItemSelecionadoCommand, MenuLateral.Menus.SelectMany(g => g).First(m => m.DsChave == "MENU-AULA"));
             var abas = (TabbedPage)telefone.Pagina.Parent;
             if (aba != null) telefone.NoPrincipal(() => abas.CurrentPage = abas.Children.First(c => c.Title == aba));
             var aulas = telefone.ViewModel<AulaTabViewModel>();
@@ -64,7 +64,7 @@ namespace Core.Tests.Jobs
             Assert.Equal("Matemática  ", Disciplinas(Aulas(telefone, "Final")));
 
             // Last year's enrolment, released long ago.
-            telefone.Tocar(Menu.ItemSelecionadoCommand, Menu.Menus.SelectMany(g => g).First(m => m.Template == 1));
+            telefone.Tocar(MenuLateral.ItemSelecionadoCommand, MenuLateral.Menus.SelectMany(g => g).First(m => m.Template == 1));
             var matriculas = telefone.ViewModel<MatriculaViewModel>();
             telefone.Tocar(matriculas.SelecionaItemCommand, matriculas.Matriculas.SelectMany(g => g).Single(m => m.CdMatricula == 302));
             telefone.Responder("Continuar");

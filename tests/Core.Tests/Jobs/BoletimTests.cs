@@ -8,20 +8,17 @@ using Core.ViewModels;
 using Phone;
 using Xamarin.Forms;
 using Xunit;
+using static Core.Tests.Aplicativo;
 
 namespace Core.Tests.Jobs
 {
     public class BoletimTests
     {
-        static MenuViewModel Menu => (MenuViewModel)((FlyoutPage)Application.Current.MainPage).Flyout.BindingContext;
-
-        static void AbrirMenu(Telefone telefone, string chave)
-            => telefone.Tocar(Menu.ItemSelecionadoCommand, Menu.Menus.SelectMany(g => g).First(m => m.DsChave == chave));
 
         /// <summary>Opens the grades (or taps a term's tab) and waits while the term loads.</summary>
         static BoletimTabViewModel Boletim(Telefone telefone, string aba = null)
         {
-            if (aba == null) AbrirMenu(telefone, "MENU-BOLETIM");
+            if (aba == null) telefone.AbrirMenu("MENU-BOLETIM");
             var abas = (TabbedPage)telefone.Pagina.Parent;
             if (aba != null) telefone.NoPrincipal(() => abas.CurrentPage = abas.Children.First(c => c.Title == aba));
             var boletim = telefone.ViewModel<BoletimTabViewModel>();
@@ -70,7 +67,7 @@ namespace Core.Tests.Jobs
             Voltar(telefone);
             Assert.Equal(new[] { 0, 0 }, boletim.Disciplinas.Select(d => d.NrNaoLido));
 
-            AbrirMenu(telefone, "MENU-LINHA-DO-TEMPO");
+            telefone.AbrirMenu("MENU-LINHA-DO-TEMPO");
             telefone.Tocar(telefone.ViewModel<TimelineViewModel>().SincronizarDadosCommand);
             using var http = new HttpClient();
             var resposta = JsonNode.Parse(http.PostAsync(Servidor.Url + "/mobile/v3.0/sincronizacao?ds_filtro=1001|1002", new StringContent("{}")).Result.Content.ReadAsStringAsync().Result);
@@ -96,7 +93,7 @@ namespace Core.Tests.Jobs
             Assert.Equal("", Lista(telefone, boletim, "Matemática"));
 
             // Last year's enrolment, released long ago: average and situation.
-            telefone.Tocar(Menu.ItemSelecionadoCommand, Menu.Menus.SelectMany(g => g).First(m => m.Template == 1));
+            telefone.Tocar(MenuLateral.ItemSelecionadoCommand, MenuLateral.Menus.SelectMany(g => g).First(m => m.Template == 1));
             var matriculas = telefone.ViewModel<MatriculaViewModel>();
             telefone.Tocar(matriculas.SelecionaItemCommand, matriculas.Matriculas.SelectMany(g => g).Single(m => m.CdMatricula == 302));
             telefone.Responder("Continuar");
@@ -109,8 +106,8 @@ namespace Core.Tests.Jobs
         public void PareceresDescritivosFormamUmGrupoComSeuTitulo()
         {
             var telefone = Aplicativo.Logado();
-            telefone.Tocar(Menu.AbreOpcoesCommand);
-            telefone.Tocar(Menu.ItemSelecionadoCommand, Menu.Menus.SelectMany(g => g).First(m => m.ObjPerfil?.ObjPessoa.DsNome == "Beatriz Costa"));
+            telefone.Tocar(MenuLateral.AbreOpcoesCommand);
+            telefone.Tocar(MenuLateral.ItemSelecionadoCommand, MenuLateral.Menus.SelectMany(g => g).First(m => m.ObjPerfil?.ObjPessoa.DsNome == "Beatriz Costa"));
 
             var boletim = Boletim(telefone);
             Assert.Equal("Linguagem  ", Disciplinas(boletim));

@@ -14,7 +14,7 @@ namespace Core.Tests.Jobs
     {
         static ConfiguracaoViewModel AbrirConfiguracoes(Phone.Telefone telefone)
         {
-            var menu = MenuTests.Menu;
+            var menu = Aplicativo.MenuLateral;
             telefone.Tocar(menu.ItemSelecionadoCommand, menu.Menus.Last().Single());
             return telefone.ViewModel<ConfiguracaoViewModel>();
         }

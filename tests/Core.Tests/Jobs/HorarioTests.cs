@@ -10,22 +10,6 @@ using Xunit;
 
 namespace Core.Tests.Jobs
 {
-    /// <summary>The side menu and the views on screen, for the jobs opened from the menu.</summary>
-    static class NaTela
-    {
-        public static void AbrirMenu(this Telefone telefone, string chave)
-        {
-            var menu = (MenuViewModel)((MasterDetailPage)Application.Current.MainPage).Master.BindingContext;
-            telefone.Tocar(menu.ItemSelecionadoCommand, menu.Menus.SelectMany(g => g).First(m => m.DsChave == chave));
-        }
-
-        /// <summary>The native view drawing the first <typeparamref name="T"/> of the page on top.</summary>
-        public static dynamic Nativo<T>(this Telefone telefone) where T : VisualElement
-            => ((dynamic)Xamarin.Forms.Platform.Android.Platform.GetRenderer(Elementos(telefone.Pagina).OfType<T>().First())).Control;
-
-        static IEnumerable<Element> Elementos(Element e) => new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Elementos));
-    }
-
     public class HorarioTests
     {
         [Fact]

@@ -11,13 +11,13 @@ using Phone;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xunit;
+using static Core.Tests.Aplicativo;
 using ZXing;
 
 namespace Core.Tests.Jobs
 {
     public class LoginTests
     {
-        static MenuViewModel Menu => (MenuViewModel)((MasterDetailPage)Application.Current.MainPage).Master.BindingContext;
 
         [Fact]
         public void LoginManualSelecionaOPrimeiroPerfilEMostraALinhaDoTempo()
@@ -31,8 +31,8 @@ namespace Core.Tests.Jobs
             Assert.Equal(new[] { "Beatriz Costa", "Lucas Costa" },
                 App.Container.Resolve<IPerfilRepository>().CarregarDados().Select(p => p.ObjPessoa.DsNome).OrderBy(n => n));
             Assert.Equal("Lucas Costa", App.Container.Resolve<IConfiguracaoRepository>().Carregar().ObjPerfilSelecionado.ObjPessoa.DsNome);
-            Assert.Equal("Lucas Costa", Menu.NomeAluno);
-            Assert.Contains(Menu.Menus.SelectMany(g => g), m => m.DsChave == "MENU-MENSALIDADE");
+            Assert.Equal("Lucas Costa", MenuLateral.NomeAluno);
+            Assert.Contains(MenuLateral.Menus.SelectMany(g => g), m => m.DsChave == "MENU-MENSALIDADE");
         }
 
         [Theory]
@@ -81,7 +81,7 @@ namespace Core.Tests.Jobs
             Assert.True(telefone.Escanear(Qr("{\"ds_login\":\"rafael\",\"ds_senha\":\"rafael2024\",\"cd_cliente\":\"501\",\"ds_criptografia\":\"md5\"}")));
 
             Assert.EndsWith("modal:  [SolicitarPushNotificationView]", telefone.Tela);
-            Assert.Equal("Rafael Lima", Menu.NomeAluno);
+            Assert.Equal("Rafael Lima", MenuLateral.NomeAluno);
         }
 
         [Theory]
@@ -139,7 +139,7 @@ namespace Core.Tests.Jobs
             telefone.Tocar(timeline.AbrirLojaCommand);
             Assert.Equal("https://play.google.com/store/apps/details?id=com.talvaren.app", telefone.LinksAbertos.Single().ToString());
 
-            telefone.Tocar(Menu.ItemSelecionadoCommand, Menu.Menus.SelectMany(g => g).Single(m => m.DsChave == "MENU-CONFIGURACAO"));
+            telefone.Tocar(MenuLateral.ItemSelecionadoCommand, MenuLateral.Menus.SelectMany(g => g).Single(m => m.DsChave == "MENU-CONFIGURACAO"));
             var configuracao = telefone.ViewModel<ConfiguracaoViewModel>();
             telefone.Tocar(configuracao.SelecionaItemCommand, configuracao.Configuracoes.Single(c => c.Tipo == 5));
             DeviceState.Apps.Clear();

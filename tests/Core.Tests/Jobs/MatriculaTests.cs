@@ -10,7 +10,7 @@ namespace Core.Tests.Jobs
         public void MeusCursosAgrupaPorAnoETornaOEscolhidoPadraoDepoisDaConfirmacao()
         {
             var telefone = Aplicativo.Logado();
-            var menu = MenuTests.Menu;
+            var menu = Aplicativo.MenuLateral;
             telefone.Tocar(menu.ItemSelecionadoCommand, menu.Menus[0][0]);
             var matriculas = telefone.ViewModel<MatriculaViewModel>();
             var ano = System.DateTime.Today.Year;

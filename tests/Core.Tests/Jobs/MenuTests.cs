@@ -3,12 +3,12 @@ using System.Linq;
 using Core.ViewModels;
 using Xamarin.Forms;
 using Xunit;
+using static Core.Tests.Aplicativo;
 
 namespace Core.Tests.Jobs
 {
     public class MenuTests
     {
-        internal static MenuViewModel Menu => (MenuViewModel)((MasterDetailPage)Application.Current.MainPage).Master.BindingContext;
 
         // The page each menu key of the seed opens (MENU-PERFIL / MENU-GERENCIAR-PERFIL: PerfilTests).
         static readonly Dictionary<string, string> Paginas = new Dictionary<string, string>
@@ -27,16 +27,16 @@ namespace Core.Tests.Jobs
         {
             var telefone = Aplicativo.Logado();
 
-            Assert.Equal(("Lucas Costa", "Colégio Talvaren", Servidor.Url + "/foto-perfil/1002"), (Menu.NomeAluno, Menu.NomeInstituicao, Menu.FotoAluno));
-            Assert.Equal(new[] { "Meu curso", "Aplicativo", "Mensagens", "", "Ajustes" }, Menu.Menus.Select(g => g.DsGrupo));
-            Assert.Equal("7º Ano A", Menu.Menus[0][0].DsMenu.Split('\n')[0]);
-            Assert.Equal("Configurações", Menu.Menus.Last().Single().DsMenu);
+            Assert.Equal(("Lucas Costa", "Colégio Talvaren", Servidor.Url + "/foto-perfil/1002"), (MenuLateral.NomeAluno, MenuLateral.NomeInstituicao, MenuLateral.FotoAluno));
+            Assert.Equal(new[] { "Meu curso", "Aplicativo", "Mensagens", "", "Ajustes" }, MenuLateral.Menus.Select(g => g.DsGrupo));
+            Assert.Equal("7º Ano A", MenuLateral.Menus[0][0].DsMenu.Split('\n')[0]);
+            Assert.Equal("Configurações", MenuLateral.Menus.Last().Single().DsMenu);
             // Rotina and Parecer descritivo belong to Beatriz's class only.
-            Assert.DoesNotContain(Menu.Menus.SelectMany(g => g), m => m.DsChave == "MENU-ROTINA");
+            Assert.DoesNotContain(MenuLateral.Menus.SelectMany(g => g), m => m.DsChave == "MENU-ROTINA");
 
-            foreach (var item in Menu.Menus.SelectMany(g => g).ToList())
+            foreach (var item in MenuLateral.Menus.SelectMany(g => g).ToList())
             {
-                telefone.Tocar(Menu.ItemSelecionadoCommand, item);
+                telefone.Tocar(MenuLateral.ItemSelecionadoCommand, item);
                 if (item.Template == 1)
                 {
                     Assert.EndsWith("modal: Meus cursos [MatriculaView]", telefone.Tela);

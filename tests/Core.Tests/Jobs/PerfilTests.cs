@@ -1,23 +1,23 @@
 using System.Linq;
 using Core.ViewModels;
 using Xunit;
+using static Core.Tests.Aplicativo;
 
 namespace Core.Tests.Jobs
 {
     public class PerfilTests
     {
-        static MenuViewModel Menu => MenuTests.Menu;
 
         /// <summary>The header's "Meus cursos" line opens the profiles; taps the item named <paramref name="nome"/>.</summary>
         static void TocarPerfil(Phone.Telefone telefone, string nome)
         {
             AbrirPerfis(telefone);
-            telefone.Tocar(Menu.ItemSelecionadoCommand, Menu.Menus.Single().First(m => m.DsMenu.StartsWith(nome)));
+            telefone.Tocar(MenuLateral.ItemSelecionadoCommand, MenuLateral.Menus.Single().First(m => m.DsMenu.StartsWith(nome)));
         }
 
         static void AbrirPerfis(Phone.Telefone telefone)
         {
-            if (Menu.TituloMenu != "Informações do perfil") telefone.Tocar(Menu.AbreOpcoesCommand);
+            if (MenuLateral.TituloMenu != "Informações do perfil") telefone.Tocar(MenuLateral.AbreOpcoesCommand);
         }
 
         [Fact]
@@ -29,8 +29,8 @@ namespace Core.Tests.Jobs
             TocarPerfil(telefone, "Beatriz Costa");
 
             Assert.Equal("page: Linha do tempo [TimelineView]", telefone.Tela);
-            Assert.Equal(("Beatriz Costa", "Meus cursos"), (Menu.NomeAluno, Menu.TituloMenu));
-            var chaves = Menu.Menus.SelectMany(g => g).Select(m => m.DsChave).ToList();
+            Assert.Equal(("Beatriz Costa", "Meus cursos"), (MenuLateral.NomeAluno, MenuLateral.TituloMenu));
+            var chaves = MenuLateral.Menus.SelectMany(g => g).Select(m => m.DsChave).ToList();
             Assert.Contains("MENU-ROTINA", chaves);
             Assert.DoesNotContain("MENU-MENSALIDADE", chaves); // Beatriz has no financial access
             Assert.Equal("#FF2196F3", telefone.Atividade.Window.StatusBarColor.ToString()); // BLUE, the school's theme
@@ -51,11 +51,11 @@ namespace Core.Tests.Jobs
             telefone.LoginManual("clara", "clara2024", "502");
 
             Assert.Equal("page: Gerenciar perfis [GerenciarPerfilView]", telefone.Tela);
-            Assert.Equal(("Clara Souza", "Escola Vale Verde"), (Menu.NomeAluno, Menu.NomeInstituicao));
+            Assert.Equal(("Clara Souza", "Escola Vale Verde"), (MenuLateral.NomeAluno, MenuLateral.NomeInstituicao));
             Assert.Equal("#FF4CAF50", telefone.Atividade.Window.StatusBarColor.ToString()); // GREEN
 
             TocarPerfil(telefone, "Lucas Costa");
-            Assert.Equal(("Lucas Costa", "#FF2196F3"), (Menu.NomeAluno, telefone.Atividade.Window.StatusBarColor.ToString()));
+            Assert.Equal(("Lucas Costa", "#FF2196F3"), (MenuLateral.NomeAluno, telefone.Atividade.Window.StatusBarColor.ToString()));
             Assert.Equal(Xamarin.Forms.Color.FromHex("2196F3"), Xamarin.Forms.Application.Current.Resources["CorPrincipal"]);
 
             TocarPerfil(telefone, "Gerenciar perfis");
@@ -72,7 +72,7 @@ namespace Core.Tests.Jobs
             telefone.Responder("Ok, entendi!");
             Assert.Equal(2, gerenciar.Perfis.Count);
             AbrirPerfis(telefone);
-            Assert.Equal(new[] { "Lucas Costa", "Beatriz Costa", "Gerenciar perfis" }, Menu.Menus.Single().Select(m => m.DsMenu.Split('\n')[0]));
+            Assert.Equal(new[] { "Lucas Costa", "Beatriz Costa", "Gerenciar perfis" }, MenuLateral.Menus.Single().Select(m => m.DsMenu.Split('\n')[0]));
         }
     }
 }

@@ -20,15 +20,9 @@ namespace Core.Tests.Jobs
     {
         const string Secretaria = "Secretaria - Ana Souza", Coordenacao = "Coordenação - Paulo Mendes", Professora = "Professora - Carla Dias";
 
-        static void Menu(Telefone telefone, string chave)
-        {
-            var menu = (MenuViewModel)((MasterDetailPage)Application.Current.MainPage).Master.BindingContext;
-            telefone.Tocar(menu.ItemSelecionadoCommand, menu.Menus.SelectMany(g => g).First(m => m.DsChave == chave));
-        }
-
         static RecadoDetalheViewModel AbrirConversa(Telefone telefone, string pessoa)
         {
-            Menu(telefone, "MENU-RECADO");
+            telefone.AbrirMenu("MENU-RECADO");
             var lista = telefone.ViewModel<RecadoViewModel>();
             telefone.Tocar(lista.SelecionaItemCommand, lista.Recados.Single(r => r.DsPessoa == pessoa));
             return telefone.ViewModel<RecadoDetalheViewModel>();
@@ -55,7 +49,7 @@ namespace Core.Tests.Jobs
         public void RecadosDoResponsavelEDaPessoaAbremAgrupadosPorDataEMarcadosComoLidos()
         {
             var telefone = Aplicativo.Logado();
-            Menu(telefone, "MENU-RECADO");
+            telefone.AbrirMenu("MENU-RECADO");
 
             Assert.Equal("page: Recados [RecadoView]", telefone.Tela);
             var lista = telefone.ViewModel<RecadoViewModel>();
@@ -131,7 +125,7 @@ namespace Core.Tests.Jobs
             var postada = Assert.Single(MensagensNoServidor(), m => (string)m["me_recado"] == texto);
             Assert.Equal((enviada.CdRecado, 1001, 2001), ((string)postada["cd_recado_origem"], (int)postada["cd_pessoa_origem"], (int)postada["cd_pessoa_destino"]));
 
-            Menu(telefone, "MENU-LINHA-DO-TEMPO");
+            telefone.AbrirMenu("MENU-LINHA-DO-TEMPO");
             telefone.Tocar(telefone.ViewModel<TimelineViewModel>().SincronizarDadosCommand);
             detalhe = AbrirConversa(telefone, Secretaria);
 

@@ -5,6 +5,7 @@ using Core.ViewModels;
 using Phone;
 using Xamarin.Forms;
 using Xunit;
+using static Core.Tests.Aplicativo;
 
 namespace Core.Tests.Jobs
 {
@@ -12,17 +13,13 @@ namespace Core.Tests.Jobs
     {
         static readonly CultureInfo PtBr = new CultureInfo("pt-BR");
 
-        static MenuViewModel Menu => (MenuViewModel)((FlyoutPage)Application.Current.MainPage).Flyout.BindingContext;
-
-        static void Abrir(Telefone telefone, string chave)
-            => telefone.Tocar(Menu.ItemSelecionadoCommand, Menu.Menus.SelectMany(g => g).First(m => m.DsChave == chave));
 
         /// <summary>The routines of the seed are Beatriz's: her profile is chosen in the menu first.</summary>
         static RotinaViewModel AbrirRotinasDaBeatriz(Telefone telefone)
         {
-            telefone.Tocar(Menu.AbreOpcoesCommand);
-            telefone.Tocar(Menu.ItemSelecionadoCommand, Menu.Menus.SelectMany(g => g).First(m => m.ObjPerfil?.ObjPessoa?.DsNome == "Beatriz Costa"));
-            Abrir(telefone, "MENU-ROTINA");
+            telefone.Tocar(MenuLateral.AbreOpcoesCommand);
+            telefone.Tocar(MenuLateral.ItemSelecionadoCommand, MenuLateral.Menus.SelectMany(g => g).First(m => m.ObjPerfil?.ObjPessoa?.DsNome == "Beatriz Costa"));
+            telefone.AbrirMenu("MENU-ROTINA");
             return telefone.ViewModel<RotinaViewModel>();
         }
 
@@ -43,12 +40,12 @@ namespace Core.Tests.Jobs
             Assert.True(detalhe.Rotina.SnLido);
 
             // The next sync sends the receipt; the server's answer then carries it back (dt_lido).
-            Abrir(telefone, "MENU-LINHA-DO-TEMPO");
+            telefone.AbrirMenu("MENU-LINHA-DO-TEMPO");
             telefone.Tocar(telefone.ViewModel<TimelineViewModel>().SincronizarDadosCommand);
 
             var reiniciado = new Telefone(telefone.Pasta);
             reiniciado.Iniciar();
-            Abrir(reiniciado, "MENU-ROTINA");
+            reiniciado.AbrirMenu("MENU-ROTINA");
             var rotina = reiniciado.ViewModel<RotinaViewModel>().Rotinas[0];
             Assert.Equal((2401, 1003, "Lívia Nunes", "Lanche completo e almoço com salada.", hoje.AddDays(-1).Date, true),
                 (rotina.CdRotina, rotina.CdPessoa, rotina.DsProfessor, rotina.MeDescricaoDetalhe, rotina.DtRotina.Date, rotina.SnLido));

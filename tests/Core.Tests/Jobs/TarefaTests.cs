@@ -6,6 +6,7 @@ using Core.ViewModels;
 using Phone;
 using Xamarin.Forms;
 using Xunit;
+using static Core.Tests.Aplicativo;
 
 namespace Core.Tests.Jobs
 {
@@ -13,14 +14,10 @@ namespace Core.Tests.Jobs
     {
         static readonly CultureInfo PtBr = new CultureInfo("pt-BR");
 
-        static MenuViewModel Menu => (MenuViewModel)((FlyoutPage)Application.Current.MainPage).Flyout.BindingContext;
-
-        static void Abrir(Telefone telefone, string chave)
-            => telefone.Tocar(Menu.ItemSelecionadoCommand, Menu.Menus.SelectMany(g => g).First(m => m.DsChave == chave));
 
         static TarefaViewModel AbrirTarefas(Telefone telefone)
         {
-            Abrir(telefone, "MENU-TAREFA");
+            telefone.AbrirMenu("MENU-TAREFA");
             return telefone.ViewModel<TarefaViewModel>();
         }
 
@@ -41,7 +38,7 @@ namespace Core.Tests.Jobs
             Assert.True(detalhe.Tarefa.SnLido);
 
             // The next sync sends the receipt; the server's answer then carries it back (dt_lido).
-            Abrir(telefone, "MENU-LINHA-DO-TEMPO");
+            telefone.AbrirMenu("MENU-LINHA-DO-TEMPO");
             telefone.Tocar(telefone.ViewModel<TimelineViewModel>().SincronizarDadosCommand);
 
             var reiniciado = new Telefone(telefone.Pasta);
