@@ -1,10 +1,13 @@
 using System.IO;
 using System.Linq;
+using System.Net.Http;
+using System.Text.Json.Nodes;
 using Autofac;
 using Core.Interfaces;
 using Core.Models;
 using Core.Plugins;
 using Core.ViewModels;
+using Firebase.Iid;
 using Xamarin.Essentials;
 using Xunit;
 
@@ -66,6 +69,10 @@ namespace Core.Tests.Jobs
             Assert.False(telefone.ViewModel<LoginViewModel>().JaEstaLogado);
             Assert.Null(App.Container.Resolve<IConfiguracaoRepository>().Carregar());
             Assert.Empty(RealmPlugin.Instance.GetRealm().All<PessoaModel>());
+            // The sync before wiping told the server to stop the guardian's notifications.
+            using (var http = new HttpClient())
+                Assert.False((bool)JsonNode.Parse(http.GetStringAsync(Servidor.Url + "/tokens").Result).AsArray()
+                    .Single(t => (string)t["ds_token"] == FirebaseInstanceId.DeviceToken && (int)t["cd_pessoa"] == 1001)["sn_notificacao"]);
         }
 
         [Fact]
