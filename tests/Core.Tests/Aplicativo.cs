@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Http;
+using System.Threading;
+using System.Threading.Tasks;
 using Core.ViewModels;
 using Phone;
 using Xamarin.Forms;
@@ -44,6 +47,27 @@ namespace Core.Tests
             => ((dynamic)Xamarin.Forms.Platform.Android.Platform.GetRenderer(Elementos(telefone.Pagina).OfType<T>().First())).Control;
 
         static IEnumerable<Element> Elementos(Element e) => new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Elementos));
+
+        /// <summary>
+        /// Runs <paramref name="acao"/> while the phone's downloads stall (a connection that never
+        /// answers), so that a cancel always comes before the end of the download.
+        /// </summary>
+        public static void ComDownloadsParados(Action acao)
+        {
+            var http = Android.App.DownloadManager.Http;
+            Android.App.DownloadManager.Http = new HttpClient(new ConexaoParada());
+            try { acao(); }
+            finally { Android.App.DownloadManager.Http = http; }
+        }
+
+        class ConexaoParada : HttpMessageHandler
+        {
+            protected override async Task<HttpResponseMessage> SendAsync(HttpRequestMessage requisicao, CancellationToken token)
+            {
+                await Task.Delay(Timeout.Infinite, token);
+                return null;
+            }
+        }
 
         /// <summary>From the login page: "Entrar", the fields typed, "Entrar" again.</summary>
         public static void LoginManual(this Telefone telefone, string usuario, string senha, string instituicao = Instituicao)

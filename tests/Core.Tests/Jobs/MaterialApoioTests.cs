@@ -103,11 +103,11 @@ namespace Core.Tests.Jobs
 
             // Cancelled while it downloads: the phone drops it and nothing is left.
             var pdf = detalhe.Arquivos.Single(a => a.DsNomeArquivo == "lista-fracoes.pdf");
-            telefone.NoPrincipal(() =>
+            Aplicativo.ComDownloadsParados(() => telefone.NoPrincipal(() =>
             {
                 detalhe.BaixarConteudoCommand.Execute(pdf);
                 detalhe.CancelarDownloadCommand.Execute(pdf);
-            });
+            }));
             Assert.False(pdf.SnBaixando || pdf.SnBaixado);
             Assert.DoesNotContain(telefone.Downloads, d => d.LocalPath.EndsWith("lista-fracoes.pdf"));
             Assert.Empty(telefone.IntentsIniciados);

@@ -187,7 +187,7 @@ namespace Core.Tests.Jobs
             telefone.Rede = NetworkAccess.Internet;
 
             // A second tap while it downloads cancels it.
-            telefone.NoPrincipal(() => { tocar.Execute(anexo); tocar.Execute(anexo); });
+            Aplicativo.ComDownloadsParados(() => telefone.NoPrincipal(() => { tocar.Execute(anexo); tocar.Execute(anexo); }));
             Assert.Equal(SituacaoDownloadEnum.NaoBaixado, anexo.DownloadAnexo.SituacaoDownload);
             Assert.DoesNotContain(telefone.Downloads, d => d.Id.ToString() == anexo.DownloadAnexo.IdDownload);
 
