@@ -10,11 +10,10 @@ namespace Core.Tests.Jobs
 {
     public class AulaTests
     {
-
         /// <summary>Opens the lessons (or taps a term's tab) and waits while the term loads.</summary>
         static AulaTabViewModel Aulas(Telefone telefone, string aba = null)
         {
-            if (aba == null) telefone.Tocar(MenuLateral.ItemSelecionadoCommand, MenuLateral.Menus.SelectMany(g => g).First(m => m.DsChave == "MENU-AULA"));
+            if (aba == null) telefone.AbrirMenu("MENU-AULA");
             var abas = (TabbedPage)telefone.Pagina.Parent;
             if (aba != null) telefone.NoPrincipal(() => abas.CurrentPage = abas.Children.First(c => c.Title == aba));
             var aulas = telefone.ViewModel<AulaTabViewModel>();

@@ -14,7 +14,6 @@ namespace Core.Tests.Jobs
 {
     public class BoletimTests
     {
-
         /// <summary>Opens the grades (or taps a term's tab) and waits while the term loads.</summary>
         static BoletimTabViewModel Boletim(Telefone telefone, string aba = null)
         {

@@ -13,8 +13,7 @@ namespace Core.Tests.Jobs
 
         static CantinaViewModel AbrirCantina(Phone.Telefone telefone)
         {
-            var menu = (MenuViewModel)((FlyoutPage)Application.Current.MainPage).Flyout.BindingContext;
-            telefone.Tocar(menu.ItemSelecionadoCommand, menu.Menus.SelectMany(g => g).First(m => m.DsChave == "MENU-CANTINA"));
+            telefone.AbrirMenu("MENU-CANTINA");
             return telefone.ViewModel<CantinaViewModel>();
         }
 

@@ -18,7 +18,6 @@ namespace Core.Tests.Jobs
 {
     public class LoginTests
     {
-
         [Fact]
         public void LoginManualSelecionaOPrimeiroPerfilEMostraALinhaDoTempo()
         {

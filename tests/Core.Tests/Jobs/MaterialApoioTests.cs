@@ -15,8 +15,7 @@ namespace Core.Tests.Jobs
         /// <summary>Signed in, on the detail of the Matemática material, its files listed.</summary>
         static MaterialApoioDetalheViewModel Material(Telefone telefone)
         {
-            var menu = (MenuViewModel)((FlyoutPage)Application.Current.MainPage).Flyout.BindingContext;
-            telefone.Tocar(menu.ItemSelecionadoCommand, menu.Menus.SelectMany(g => g).First(m => m.DsChave == "MENU-MATERIAL-APOIO"));
+            telefone.AbrirMenu("MENU-MATERIAL-APOIO");
             var disciplinas = telefone.ViewModel<MaterialApoioViewModel>();
             telefone.Tocar(disciplinas.ItemSelecionadoCommand, disciplinas.Disciplinas.Single());
             var lista = telefone.ViewModel<MaterialApoioListaViewModel>();
@@ -36,8 +35,7 @@ namespace Core.Tests.Jobs
         public void ListaFiltraBaixaEAbreOArquivoEOLinkDoMaterial()
         {
             var telefone = Aplicativo.Logado();
-            var menu = (MenuViewModel)((FlyoutPage)Application.Current.MainPage).Flyout.BindingContext;
-            telefone.Tocar(menu.ItemSelecionadoCommand, menu.Menus.SelectMany(g => g).First(m => m.DsChave == "MENU-MATERIAL-APOIO"));
+            telefone.AbrirMenu("MENU-MATERIAL-APOIO");
             var disciplinas = telefone.ViewModel<MaterialApoioViewModel>();
             Assert.Equal("Matemática 1 material", string.Join(" | ", disciplinas.Disciplinas.Select(d => $"{d.DsDisciplina} {d.DsQuantidadeMateriais}")));
 

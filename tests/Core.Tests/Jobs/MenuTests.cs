@@ -9,7 +9,6 @@ namespace Core.Tests.Jobs
 {
     public class MenuTests
     {
-
         // The page each menu key of the seed opens (MENU-PERFIL / MENU-GERENCIAR-PERFIL: PerfilTests).
         static readonly Dictionary<string, string> Paginas = new Dictionary<string, string>
         {

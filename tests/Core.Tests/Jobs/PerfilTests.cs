@@ -7,7 +7,6 @@ namespace Core.Tests.Jobs
 {
     public class PerfilTests
     {
-
         /// <summary>The header's "Meus cursos" line opens the profiles; taps the item named <paramref name="nome"/>.</summary>
         static void TocarPerfil(Phone.Telefone telefone, string nome)
         {
