@@ -46,7 +46,8 @@ namespace Core.Tests
         public static dynamic Nativo<T>(this Telefone telefone) where T : VisualElement
             => ((dynamic)Xamarin.Forms.Platform.Android.Platform.GetRenderer(Elementos(telefone.Pagina).OfType<T>().First())).Control;
 
-        static IEnumerable<Element> Elementos(Element e) => new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Elementos));
+        /// <summary><paramref name="e"/> and every element inside it.</summary>
+        public static IEnumerable<Element> Elementos(Element e) => new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Elementos));
 
         /// <summary>
         /// Runs <paramref name="acao"/> while the phone's downloads stall (a connection that never

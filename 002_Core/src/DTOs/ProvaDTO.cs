@@ -20,10 +20,7 @@ namespace Core.DTOs
         public double? VlNota { get; private set; }
         public string DsCurso { get; private set; }
         public string DsTurma { get; private set; }
-        /// <summary>
-        /// The getter is private, so outside code can set the subject name but not read it back.
-        /// </summary>
-        public string DsDisciplina { private get; set; }
+        public string DsDisciplina { get; private set; }
         public string DsProfessor { get; private set; }
         #endregion
 

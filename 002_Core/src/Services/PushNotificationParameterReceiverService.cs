@@ -280,11 +280,8 @@ namespace Core.Services
             App.Tema = perfilModel.ObjPessoa.ObjCliente.DsTemaChave;
             _mainPagePlatform.ConfigurarTema(perfilModel.ObjPessoa.ObjCliente.DsTemaChave);
 
-            // The side menu is refreshed on every platform except Android.
-            if (Device.RuntimePlatform != Device.Android)
-            {
-                AtualizarMenuLateral(perfilModel.ObjPessoa);
-            }
+            // The side menu is refreshed for the selected student.
+            AtualizarMenuLateral(perfilModel.ObjPessoa);
         }
 
         /// <summary>

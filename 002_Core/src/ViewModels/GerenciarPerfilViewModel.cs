@@ -114,6 +114,11 @@ namespace Core.ViewModels
 			Perfis = new ObservableCollection<PerfilDTO>(_perfil.CarregarDadosGerenciamento(_configuracaoModel.ObjPerfilSelecionado));
 		}
 
+		/// <summary>
+		/// Rebuilds the list when the kept page is shown again, e.g. after a profile was added.
+		/// </summary>
+		public override void Reload() => Init();
+
 		private async Task ApagaPerfil(PerfilDTO perfilDTO)
 		{
 			// Deletion requires the active profile to have a selected enrollment, even when a

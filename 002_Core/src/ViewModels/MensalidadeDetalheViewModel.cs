@@ -276,9 +276,9 @@ namespace Core.ViewModels
             else
             {
                 await BaixarBoleto();
-                // Opens right after the download attempt even if it failed, in which case
-                // AbrirArquivo shows its own error.
-                await AbrirArquivo();
+                // Opens only when the download saved the file.
+                if (_existeArquivoBoleto)
+                    await AbrirArquivo();
             }
         }
 

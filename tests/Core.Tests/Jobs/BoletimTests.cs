@@ -61,6 +61,7 @@ namespace Core.Tests.Jobs
             telefone.Tocar(lista.SelecionaItemCommand, lista.BoletimLista[0][0]);
             Assert.Equal("page: Prova 3 [BoletimDetalheView]", telefone.Tela);
             Assert.Equal("Carla Dias", telefone.ViewModel<BoletimDetalheViewModel>().Prova.DsProfessor);
+            Assert.Contains("Matemática", Aplicativo.Elementos(telefone.Pagina).OfType<Label>().Select(l => l.Text));
 
             Voltar(telefone);
             Voltar(telefone);

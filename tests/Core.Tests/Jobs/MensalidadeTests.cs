@@ -77,9 +77,13 @@ namespace Core.Tests.Jobs
             telefone.Tocar(detalhe.CarregarInstrucoesCommand);
             Assert.StartsWith("Parcela 4 de R$ 1.250,00", detalhe.Mensalidade.DsInstrucao);
 
-            telefone.Permissao<Permissions.StorageWrite>(PermissionStatus.Granted);
             Android.Content.PM.PackageManager.Openable.Add("application/pdf");
             Assert.Equal("Baixar boleto", detalhe.DsTextoBotaoBaixarVisualizar);
+            // No storage permission: only the request screen opens (granted there).
+            telefone.Tocar(detalhe.BaixarVisualizarCommand);
+            Assert.Contains("modal:  [SolicitarStorageView]", telefone.Tela);
+            Assert.Empty(telefone.IntentsIniciados);
+            telefone.Tocar(telefone.ViewModel<SolicitarStorageViewModel>().SalvarCommand, "True");
             telefone.Tocar(detalhe.BaixarVisualizarCommand);
             Assert.Equal("Visualizar boleto", detalhe.DsTextoBotaoBaixarVisualizar);
             var aberto = AndroidX.Core.Content.FileProvider.GetFile(telefone.IntentsIniciados.Single().Data).Path;
@@ -96,13 +100,7 @@ namespace Core.Tests.Jobs
             var telefone = Aplicativo.Logado();
             var detalhe = AbrirDetalhe(telefone, 1302);
 
-            // No storage permission: the request screen (granted there); the open after it finds no file app.
-            telefone.Tocar(detalhe.BaixarVisualizarCommand);
-            Assert.Equal(SemAplicativo, Mensagem(telefone));
-            Assert.Contains("modal:  [SolicitarStorageView]", telefone.Tela);
-            telefone.Tocar(telefone.ViewModel<SolicitarStorageViewModel>().SalvarCommand, "True");
-            Assert.Empty(telefone.Modais);
-
+            telefone.Permissao<Permissions.StorageWrite>(PermissionStatus.Granted);
             telefone.Rede = NetworkAccess.None;
             telefone.Tocar(detalhe.CarregarLinhaDigitavelCommand);
             Assert.Equal(SemConexao, Mensagem(telefone));
@@ -110,7 +108,6 @@ namespace Core.Tests.Jobs
             Assert.Equal(SemConexao, Mensagem(telefone));
             telefone.Tocar(detalhe.BaixarVisualizarCommand);
             Assert.Equal(SemConexao, Mensagem(telefone));
-            Assert.Equal(SemAplicativo, Mensagem(telefone));
             Assert.Null(detalhe.Mensalidade.DsCodigoBarra);
             Assert.Null(detalhe.Mensalidade.DsInstrucao);
             Assert.Equal("Baixar boleto", detalhe.DsTextoBotaoBaixarVisualizar);
@@ -123,7 +120,6 @@ namespace Core.Tests.Jobs
             Assert.Equal("Sua conexão falhou. Aguarde alguns instantes e tente novamente.", Mensagem(telefone));
             telefone.Tocar(detalhe.BaixarVisualizarCommand);
             Assert.Equal("Não foi possível realizar o download do boleto. Aguarde alguns instantes e tente novamente.", Mensagem(telefone));
-            Assert.Equal(SemAplicativo, Mensagem(telefone));
 
             // Downloaded, but no app on the phone opens PDFs.
             telefone.Rede = NetworkAccess.Internet;

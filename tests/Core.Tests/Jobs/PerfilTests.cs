@@ -52,6 +52,7 @@ namespace Core.Tests.Jobs
             Assert.Equal("page: Gerenciar perfis [GerenciarPerfilView]", telefone.Tela);
             Assert.Equal(("Clara Souza", "Escola Vale Verde"), (MenuLateral.NomeAluno, MenuLateral.NomeInstituicao));
             Assert.Equal("#FF4CAF50", telefone.Atividade.Window.StatusBarColor.ToString()); // GREEN
+            Assert.Contains(telefone.ViewModel<GerenciarPerfilViewModel>().Perfis, p => p.DsNome == "Clara Souza");
 
             TocarPerfil(telefone, "Lucas Costa");
             Assert.Equal(("Lucas Costa", "#FF2196F3"), (MenuLateral.NomeAluno, telefone.Atividade.Window.StatusBarColor.ToString()));

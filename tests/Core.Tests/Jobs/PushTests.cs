@@ -35,6 +35,7 @@ namespace Core.Tests.Jobs
             Assert.Equal("page: Aviso [RotinaDetalheView]", telefone.Tela);
             Assert.Equal(2401, telefone.ViewModel<RotinaDetalheViewModel>().Rotina?.CdRotina);
             Assert.Equal("Beatriz Costa", App.Container.Resolve<IConfiguracaoRepository>().Carregar().ObjPerfilSelecionado.ObjPessoa.DsNome);
+            Assert.Equal(("Beatriz Costa", false), (Aplicativo.MenuLateral.NomeAluno, Aplicativo.MenuLateral.Menus.SelectMany(g => g).Any(m => m.DsChave == "MENU-MENSALIDADE")));
         }
 
         static readonly Dictionary<string, string> Telas = new Dictionary<string, string>
