@@ -1,12 +1,7 @@
-using System;
-using System.Globalization;
-
 namespace Core.Converters
 {
-    /// <summary>true when the value is not loaded yet (shows the button that loads it); null and blank strings count as missing.</summary>
-    public class NullToBooleanConverter : ConverterBase
+    /// <summary>The name some views give <see cref="IsNullToBooleanConverter"/>: true when the value is missing.</summary>
+    public class NullToBooleanConverter : IsNullToBooleanConverter
     {
-        public override object Convert(object value, Type targetType, object parameter, CultureInfo culture)
-            => Vazio(value);
     }
 }

@@ -1,12 +1,7 @@
-using System;
-using System.Globalization;
-
 namespace Core.Converters
 {
-    /// <summary>true when the value is there to show; null and blank strings count as missing.</summary>
-    public class NullToBooleanInverterConverter : ConverterBase
+    /// <summary>The name some views give <see cref="IsNullToBooleanInverterConverter"/>: true when the value is there.</summary>
+    public class NullToBooleanInverterConverter : IsNullToBooleanInverterConverter
     {
-        public override object Convert(object value, Type targetType, object parameter, CultureInfo culture)
-            => !Vazio(value);
     }
 }
