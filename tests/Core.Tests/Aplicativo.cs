@@ -42,6 +42,19 @@ namespace Core.Tests
         public static void AbrirMenu(this Telefone telefone, string chave)
             => telefone.Tocar(MenuLateral.ItemSelecionadoCommand, MenuLateral.Menus.SelectMany(g => g).First(m => m.DsChave == chave));
 
+        /// <summary>The header's "Meus cursos" line opens the profiles ("Informações do perfil"), once.</summary>
+        public static void AbrirPerfis(this Telefone telefone)
+        {
+            if (MenuLateral.TituloMenu != "Informações do perfil") telefone.Tocar(MenuLateral.AbreOpcoesCommand);
+        }
+
+        /// <summary>In the profiles, taps the item whose text starts with <paramref name="nome"/>.</summary>
+        public static void TocarPerfil(this Telefone telefone, string nome)
+        {
+            telefone.AbrirPerfis();
+            telefone.Tocar(MenuLateral.ItemSelecionadoCommand, MenuLateral.Menus.SelectMany(g => g).First(m => m.DsMenu.StartsWith(nome)));
+        }
+
         /// <summary>The native view drawing the first <typeparamref name="T"/> of the page on top.</summary>
         public static dynamic Nativo<T>(this Telefone telefone) where T : VisualElement
             => ((dynamic)Xamarin.Forms.Platform.Android.Platform.GetRenderer(Elementos(telefone.Pagina).OfType<T>().First())).Control;

@@ -106,8 +106,7 @@ namespace Core.Tests.Jobs
         public void PareceresDescritivosFormamUmGrupoComSeuTitulo()
         {
             var telefone = Aplicativo.Logado();
-            telefone.Tocar(MenuLateral.AbreOpcoesCommand);
-            telefone.Tocar(MenuLateral.ItemSelecionadoCommand, MenuLateral.Menus.SelectMany(g => g).First(m => m.ObjPerfil?.ObjPessoa.DsNome == "Beatriz Costa"));
+            telefone.TocarPerfil("Beatriz Costa");
 
             var boletim = Boletim(telefone);
             Assert.Equal("Linguagem  ", Disciplinas(boletim));

@@ -138,7 +138,7 @@ namespace Core.Tests.Jobs
             telefone.Tocar(timeline.AbrirLojaCommand);
             Assert.Equal("https://play.google.com/store/apps/details?id=com.talvaren.app", telefone.LinksAbertos.Single().ToString());
 
-            telefone.Tocar(MenuLateral.ItemSelecionadoCommand, MenuLateral.Menus.SelectMany(g => g).Single(m => m.DsChave == "MENU-CONFIGURACAO"));
+            telefone.AbrirMenu("MENU-CONFIGURACAO");
             var configuracao = telefone.ViewModel<ConfiguracaoViewModel>();
             telefone.Tocar(configuracao.SelecionaItemCommand, configuracao.Configuracoes.Single(c => c.Tipo == 5));
             DeviceState.Apps.Clear();

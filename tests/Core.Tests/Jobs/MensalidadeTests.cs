@@ -20,8 +20,7 @@ namespace Core.Tests.Jobs
         // From the side menu "Boletos" (marina's profile Lucas, 1302 due 5 days ago, 1303 in 25 days).
         static MensalidadeViewModel AbrirLista(Telefone telefone)
         {
-            var menu = (MenuViewModel)((MasterDetailPage)Application.Current.MainPage).Master.BindingContext;
-            telefone.Tocar(menu.ItemSelecionadoCommand, menu.Menus.SelectMany(g => g).Single(m => m.DsChave == "MENU-MENSALIDADE"));
+            telefone.AbrirMenu("MENU-MENSALIDADE");
             return telefone.ViewModel<MensalidadeViewModel>();
         }
 

@@ -7,25 +7,13 @@ namespace Core.Tests.Jobs
 {
     public class PerfilTests
     {
-        /// <summary>The header's "Meus cursos" line opens the profiles; taps the item named <paramref name="nome"/>.</summary>
-        static void TocarPerfil(Phone.Telefone telefone, string nome)
-        {
-            AbrirPerfis(telefone);
-            telefone.Tocar(MenuLateral.ItemSelecionadoCommand, MenuLateral.Menus.Single().First(m => m.DsMenu.StartsWith(nome)));
-        }
-
-        static void AbrirPerfis(Phone.Telefone telefone)
-        {
-            if (MenuLateral.TituloMenu != "Informações do perfil") telefone.Tocar(MenuLateral.AbreOpcoesCommand);
-        }
-
         [Fact]
         public void TrocarPerfilMudaCabecalhoMenuTemaELinhaDoTempo()
         {
             var telefone = Aplicativo.Logado();
             Assert.All(telefone.ViewModel<TimelineViewModel>().Itens, i => Assert.Equal(1002, i.CdPessoa));
 
-            TocarPerfil(telefone, "Beatriz Costa");
+            telefone.TocarPerfil("Beatriz Costa");
 
             Assert.Equal("page: Linha do tempo [TimelineView]", telefone.Tela);
             Assert.Equal(("Beatriz Costa", "Meus cursos"), (MenuLateral.NomeAluno, MenuLateral.TituloMenu));
@@ -42,7 +30,7 @@ namespace Core.Tests.Jobs
         public void AdicionarPerfilDeOutraEscolaTrocarEApagarPerfis()
         {
             var telefone = Aplicativo.Logado();
-            TocarPerfil(telefone, "Gerenciar perfis");
+            telefone.TocarPerfil("Gerenciar perfis");
             Assert.Equal("page: Gerenciar perfis [GerenciarPerfilView]", telefone.Tela);
 
             telefone.Tocar(telefone.ViewModel<GerenciarPerfilViewModel>().AdicionaPerfilCommand);
@@ -54,11 +42,11 @@ namespace Core.Tests.Jobs
             Assert.Equal("#FF4CAF50", telefone.Atividade.Window.StatusBarColor.ToString()); // GREEN
             Assert.Contains(telefone.ViewModel<GerenciarPerfilViewModel>().Perfis, p => p.DsNome == "Clara Souza");
 
-            TocarPerfil(telefone, "Lucas Costa");
+            telefone.TocarPerfil("Lucas Costa");
             Assert.Equal(("Lucas Costa", "#FF2196F3"), (MenuLateral.NomeAluno, telefone.Atividade.Window.StatusBarColor.ToString()));
             Assert.Equal(Xamarin.Forms.Color.FromHex("2196F3"), Xamarin.Forms.Application.Current.Resources["CorPrincipal"]);
 
-            TocarPerfil(telefone, "Gerenciar perfis");
+            telefone.TocarPerfil("Gerenciar perfis");
             var gerenciar = telefone.ViewModel<GerenciarPerfilViewModel>();
             Assert.Equal(new[] { "Beatriz Costa", "Clara Souza", "Lucas Costa" }, gerenciar.Perfis.Select(p => p.DsNome).OrderBy(n => n));
 
@@ -71,7 +59,7 @@ namespace Core.Tests.Jobs
             Assert.Equal("Este perfil não pode ser excluído: O perfil \"Lucas Costa\" escolhido está atualmente selecionado no app. Escolha outro perfil para apagar. [Ok, entendi!]", telefone.Dialogo.ToString());
             telefone.Responder("Ok, entendi!");
             Assert.Equal(2, gerenciar.Perfis.Count);
-            AbrirPerfis(telefone);
+            telefone.AbrirPerfis();
             Assert.Equal(new[] { "Lucas Costa", "Beatriz Costa", "Gerenciar perfis" }, MenuLateral.Menus.Single().Select(m => m.DsMenu.Split('\n')[0]));
         }
     }

@@ -18,14 +18,9 @@ namespace Core.Tests.Jobs
         // another profile chosen first in "Informações do perfil".
         static void AbrirMenu(Telefone telefone, string menu, string perfil = null)
         {
-            var lateral = (MenuViewModel)((MasterDetailPage)Application.Current.MainPage).Master.BindingContext;
-            MenuDTO Item(Func<MenuDTO, bool> qual) => lateral.Menus.SelectMany(g => g).Single(qual);
             if (perfil != null)
-            {
-                telefone.Tocar(lateral.AbreOpcoesCommand);
-                telefone.Tocar(lateral.ItemSelecionadoCommand, Item(m => m.DsChave == "MENU-PERFIL" && m.DsMenu.StartsWith(perfil)));
-            }
-            telefone.Tocar(lateral.ItemSelecionadoCommand, Item(m => m.DsMenu == menu));
+                telefone.TocarPerfil(perfil);
+            telefone.Tocar(Aplicativo.MenuLateral.ItemSelecionadoCommand, Aplicativo.MenuLateral.Menus.SelectMany(g => g).Single(m => m.DsMenu == menu));
         }
 
         static RecursoWebViewModel Carregada(Telefone telefone)

@@ -17,8 +17,7 @@ namespace Core.Tests.Jobs
         /// <summary>The routines of the seed are Beatriz's: her profile is chosen in the menu first.</summary>
         static RotinaViewModel AbrirRotinasDaBeatriz(Telefone telefone)
         {
-            telefone.Tocar(MenuLateral.AbreOpcoesCommand);
-            telefone.Tocar(MenuLateral.ItemSelecionadoCommand, MenuLateral.Menus.SelectMany(g => g).First(m => m.ObjPerfil?.ObjPessoa?.DsNome == "Beatriz Costa"));
+            telefone.TocarPerfil("Beatriz Costa");
             telefone.AbrirMenu("MENU-ROTINA");
             return telefone.ViewModel<RotinaViewModel>();
         }

@@ -56,9 +56,7 @@ namespace Core.Tests.Jobs
             var abertas = AbrirUmItemPorRegra(telefone, timeline);
 
             // Beatriz's routine, after choosing her profile and opening the app again.
-            var menu = (MenuViewModel)((FlyoutPage)Application.Current.MainPage).Flyout.BindingContext;
-            telefone.Tocar(menu.AbreOpcoesCommand);
-            telefone.Tocar(menu.ItemSelecionadoCommand, menu.Menus.SelectMany(g => g).First(m => m.DsChave == "MENU-PERFIL" && m.DsMenu.StartsWith("Beatriz")));
+            telefone.TocarPerfil("Beatriz");
             telefone = new Telefone(telefone.Pasta);
             telefone.Iniciar();
             timeline = telefone.ViewModel<TimelineViewModel>();
