@@ -55,6 +55,18 @@ namespace Core.Tests
             telefone.Tocar(MenuLateral.ItemSelecionadoCommand, MenuLateral.Menus.SelectMany(g => g).First(m => m.DsMenu.StartsWith(nome)));
         }
 
+        /// <summary>
+        /// Answers "Continuar" to the chosen enrolment, then waits for the new timeline: the side
+        /// menu opens it without awaiting it (SelecionaMatricula), so idle alone can come first.
+        /// </summary>
+        public static void ConfirmarMatricula(this Telefone telefone)
+        {
+            var detalhe = ((MasterDetailPage)Application.Current.MainPage).Detail;
+            telefone.Responder("Continuar");
+            if (!telefone.AguardarAte(() => ((MasterDetailPage)Application.Current.MainPage).Detail != detalhe)) throw new TimeoutException("On screen: " + telefone.Tela);
+            telefone.AguardarOcioso();
+        }
+
         /// <summary>The native view drawing the first <typeparamref name="T"/> of the page on top.</summary>
         public static dynamic Nativo<T>(this Telefone telefone) where T : VisualElement
             => ((dynamic)Xamarin.Forms.Platform.Android.Platform.GetRenderer(Elementos(telefone.Pagina).OfType<T>().First())).Control;

@@ -96,7 +96,7 @@ namespace Core.Tests.Jobs
             telefone.Tocar(MenuLateral.ItemSelecionadoCommand, MenuLateral.Menus.SelectMany(g => g).First(m => m.Template == 1));
             var matriculas = telefone.ViewModel<MatriculaViewModel>();
             telefone.Tocar(matriculas.SelecionaItemCommand, matriculas.Matriculas.SelectMany(g => g).Single(m => m.CdMatricula == 302));
-            telefone.Responder("Continuar");
+            telefone.ConfirmarMatricula();
             boletim = Boletim(telefone);
             Assert.Equal("page: Final [BoletimAndroidView]", telefone.Tela);
             Assert.Equal("Matemática 8.2 Aprovado", Disciplinas(boletim));

@@ -23,7 +23,7 @@ namespace Core.Tests.Jobs
             Assert.EndsWith("modal: Meus cursos [MatriculaView]", telefone.Tela);
 
             telefone.Tocar(matriculas.SelecionaItemCommand, anterior);
-            telefone.Responder("Continuar");
+            telefone.ConfirmarMatricula();
 
             Assert.Equal("page: Linha do tempo [TimelineView]", telefone.Tela);
             Assert.Equal($"6º Ano A\n{ano - 1}", menu.Menus[0][0].DsMenu);
