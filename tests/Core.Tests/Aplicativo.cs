@@ -67,6 +67,15 @@ namespace Core.Tests
             telefone.AguardarOcioso();
         }
 
+        /// <summary>"Meus cursos" from the side menu: taps the enrolment <paramref name="cdMatricula"/> and confirms it.</summary>
+        public static void EscolherMatricula(this Telefone telefone, int cdMatricula)
+        {
+            telefone.Tocar(MenuLateral.ItemSelecionadoCommand, MenuLateral.Menus.SelectMany(g => g).First(m => m.Template == 1));
+            var matriculas = telefone.ViewModel<MatriculaViewModel>();
+            telefone.Tocar(matriculas.SelecionaItemCommand, matriculas.Matriculas.SelectMany(g => g).Single(m => m.CdMatricula == cdMatricula));
+            telefone.ConfirmarMatricula();
+        }
+
         /// <summary>The native view drawing the first <typeparamref name="T"/> of the page on top.</summary>
         public static dynamic Nativo<T>(this Telefone telefone) where T : VisualElement
             => ((dynamic)Xamarin.Forms.Platform.Android.Platform.GetRenderer(Elementos(telefone.Pagina).OfType<T>().First())).Control;

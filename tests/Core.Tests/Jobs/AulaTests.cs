@@ -4,7 +4,6 @@ using Core.ViewModels;
 using Phone;
 using Xamarin.Forms;
 using Xunit;
-using static Core.Tests.Aplicativo;
 
 namespace Core.Tests.Jobs
 {
@@ -63,10 +62,7 @@ namespace Core.Tests.Jobs
             Assert.Equal("Matemática  ", Disciplinas(Aulas(telefone, "Final")));
 
             // Last year's enrolment, released long ago.
-            telefone.Tocar(MenuLateral.ItemSelecionadoCommand, MenuLateral.Menus.SelectMany(g => g).First(m => m.Template == 1));
-            var matriculas = telefone.ViewModel<MatriculaViewModel>();
-            telefone.Tocar(matriculas.SelecionaItemCommand, matriculas.Matriculas.SelectMany(g => g).Single(m => m.CdMatricula == 302));
-            telefone.ConfirmarMatricula();
+            telefone.EscolherMatricula(302);
             Assert.Equal("Matemática 95% Aprovado", Disciplinas(Aulas(telefone)));
         }
     }

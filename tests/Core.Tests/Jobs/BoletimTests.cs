@@ -8,7 +8,6 @@ using Core.ViewModels;
 using Phone;
 using Xamarin.Forms;
 using Xunit;
-using static Core.Tests.Aplicativo;
 
 namespace Core.Tests.Jobs
 {
@@ -93,10 +92,7 @@ namespace Core.Tests.Jobs
             Assert.Equal("", Lista(telefone, boletim, "Matemática"));
 
             // Last year's enrolment, released long ago: average and situation.
-            telefone.Tocar(MenuLateral.ItemSelecionadoCommand, MenuLateral.Menus.SelectMany(g => g).First(m => m.Template == 1));
-            var matriculas = telefone.ViewModel<MatriculaViewModel>();
-            telefone.Tocar(matriculas.SelecionaItemCommand, matriculas.Matriculas.SelectMany(g => g).Single(m => m.CdMatricula == 302));
-            telefone.ConfirmarMatricula();
+            telefone.EscolherMatricula(302);
             boletim = Boletim(telefone);
             Assert.Equal("page: Final [BoletimAndroidView]", telefone.Tela);
             Assert.Equal("Matemática 8.2 Aprovado", Disciplinas(boletim));
