@@ -67,10 +67,10 @@ namespace Core.Droid
             if (titulo == null)
                 titulo = "Talvaren";
 
-            // Without a data "body" this reads the notification payload, so a data-only message
-            // lacking "body" would have no notification object here.
+            // Without a data "body" this reads the notification payload; a data-only message
+            // lacking "body" has none, and its notification shows no text.
             if (corpo == null)
-                corpo = remoteMessage.GetNotification().Body;
+                corpo = remoteMessage.GetNotification()?.Body;
 
             NotificationCompat.BigTextStyle style = new NotificationCompat.BigTextStyle();
             style.BigText(corpo);

@@ -99,8 +99,13 @@ namespace Core.Droid.Renderers
                             {
                                 var data = result.intent;
                                 upload.OnReceiveValue(new Android.Net.Uri[] { data.Data });
+                                return;
                             }
                         }
+
+                        // A cancelled or unavailable picker answers with no file, so the page can
+                        // open the chooser again.
+                        upload.OnReceiveValue(null);
                     }
                     catch (Exception ex)
                     {

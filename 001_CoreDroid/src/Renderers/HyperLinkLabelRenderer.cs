@@ -50,6 +50,10 @@ namespace Core.Droid.Renderers
 
                 if (e.NewElement != null)
                 {
+                    AtribuirLabel();
+
+                    _nativeControl.Text = _label.Text;
+
                     _label.PropertyChanged += OnLabelPropertyChanged;
                 }
             }

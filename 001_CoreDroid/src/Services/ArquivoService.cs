@@ -79,9 +79,8 @@ namespace Core.Droid.Services
 
             string filePath = System.IO.Path.Combine(path, nome);
 
-            // OpenWrite does not truncate, so writing fewer bytes than an existing file holds
-            // leaves its old tail in place.
-            using (var file = System.IO.File.OpenWrite(filePath))
+            // Create truncates an existing file, so none of its old bytes remain.
+            using (var file = System.IO.File.Create(filePath))
             {
                 await file.WriteAsync(bytes, 0, bytes.Length);
             }

@@ -80,25 +80,29 @@ namespace Core.Droid.Services
                         Android.Database.ICursor cursor = manager.InvokeQuery(query);
 
                         // A cancelled download removes its row, so the cursor can then be empty
-                        // and the reads below have nothing to read.
-                        cursor.MoveToFirst();
+                        // and polling ends.
+                        if (!cursor.MoveToFirst())
+                        {
+                            cursor.Close();
+                            break;
+                        }
 
                         int sizeIndex = cursor.GetInt(cursor.GetColumnIndex(DownloadManager.ColumnTotalSizeBytes));
                         int downloadedIndex = cursor.GetInt(cursor.GetColumnIndex(DownloadManager.ColumnBytesDownloadedSoFar));
 
-                        // Total size is -1 until the server reports it; 0 is passed instead, which
-                        // makes the percentage infinite or NaN.
+                        // Total size is -1 until the server reports it; 0 is passed instead, and
+                        // the percentage stays 0.
                         if (sizeIndex == -1)
                             sizeIndex = 0;
 
-                        // A failure ends polling but still sends one last progress message, since
-                        // the check below falls through to its else branch.
+                        // A failure ends polling like a success and also sends the final message,
+                        // so subscribers stop waiting; the file is then missing.
                         if (cursor.GetInt(cursor.GetColumnIndex(DownloadManager.ColumnStatus)) == (int)DownloadStatus.Failed)
                         {
                             isDownloading = false;
                         }
 
-                        if (cursor.GetInt(cursor.GetColumnIndex(DownloadManager.ColumnStatus)) == (int)DownloadStatus.Successful)
+                        if (!isDownloading || cursor.GetInt(cursor.GetColumnIndex(DownloadManager.ColumnStatus)) == (int)DownloadStatus.Successful)
                         {
                             isDownloading = false;
 
@@ -129,8 +133,8 @@ namespace Core.Droid.Services
             Dictionary<string, object> dados = new Dictionary<string, object>();
 
             dados.Add("DOWNLOAD_ID", downloadId);
-            // Fraction between 0 and 1, e.g. 512 of 2048 bytes gives 0.25.
-            dados.Add("DOWNLOAD_PORCENTAGEM", (double)totalBytesWritten / (double)totalBytesExpectedToWrite);
+            // Fraction between 0 and 1, e.g. 512 of 2048 bytes gives 0.25; 0 while the total is unknown.
+            dados.Add("DOWNLOAD_PORCENTAGEM", totalBytesExpectedToWrite > 0 ? (double)totalBytesWritten / (double)totalBytesExpectedToWrite : 0);
             dados.Add("DOWNLOAD_BAIXADO", totalBytesWritten);
             dados.Add("DOWNLOAD_TOTAL", totalBytesExpectedToWrite);
 

@@ -74,8 +74,13 @@ namespace Core.Droid.Services
 
                         Android.Database.ICursor cursor = manager.InvokeQuery(query);
 
-                        // If the download was cancelled the row is gone and this cursor is empty.
-                        cursor.MoveToFirst();
+                        // If the download was cancelled the row is gone and this cursor is empty, so
+                        // polling ends.
+                        if (!cursor.MoveToFirst())
+                        {
+                            cursor.Close();
+                            break;
+                        }
 
                         int sizeIndex = cursor.GetInt(cursor.GetColumnIndex(DownloadManager.ColumnTotalSizeBytes));
                         int downloadedIndex = cursor.GetInt(cursor.GetColumnIndex(DownloadManager.ColumnBytesDownloadedSoFar));
@@ -84,14 +89,14 @@ namespace Core.Droid.Services
                         if (sizeIndex == -1)
                             sizeIndex = 0;
 
-                        // A failure ends polling, but the else branch below still sends one last
-                        // progress callback and the finish delegate is never called.
+                        // A failure ends polling like a success and also calls the finish delegate,
+                        // so the caller stops waiting; the file is then missing.
                         if (cursor.GetInt(cursor.GetColumnIndex(DownloadManager.ColumnStatus)) == (int)DownloadStatus.Failed)
                         {
                             isDownloading = false;
                         }
 
-                        if (cursor.GetInt(cursor.GetColumnIndex(DownloadManager.ColumnStatus)) == (int)DownloadStatus.Successful)
+                        if (!isDownloading || cursor.GetInt(cursor.GetColumnIndex(DownloadManager.ColumnStatus)) == (int)DownloadStatus.Successful)
                         {
                             isDownloading = false;
 
@@ -134,8 +139,8 @@ namespace Core.Droid.Services
                 totalBytesGeral = 0;
 
             // Percentage is a fraction, e.g. 300 of 1200 bytes gives 0.25; with a total of 0 it
-            // becomes infinity or NaN.
-            atualizaProgressoDownloadDelegate(idDownload, totalBytesRecebidos, totalBytesGeral, (double)totalBytesRecebidos / (double)totalBytesGeral);
+            // stays 0.
+            atualizaProgressoDownloadDelegate(idDownload, totalBytesRecebidos, totalBytesGeral, totalBytesGeral > 0 ? (double)totalBytesRecebidos / (double)totalBytesGeral : 0);
         }
 
         private void NotificarFinalDownload(string idDownload, FinalizaDownloadDelegate finalizaDownloadDelegate)

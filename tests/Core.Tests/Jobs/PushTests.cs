@@ -38,6 +38,15 @@ namespace Core.Tests.Jobs
             Assert.Equal(("Beatriz Costa", false), (Aplicativo.MenuLateral.NomeAluno, Aplicativo.MenuLateral.Menus.SelectMany(g => g).Any(m => m.DsChave == "MENU-MENSALIDADE")));
         }
 
+        [Fact]
+        public void PushSoDeDadosSemCorpoMostraANotificacao()
+        {
+            var telefone = Aplicativo.Logado();
+            telefone.EntregarPush(Dados("1002", "NOTICIA", "cd_noticia", "1701", "title", "Nova notícia"));
+
+            Assert.Equal(("Nova notícia", null), telefone.Notificacoes.Select(n => (n.Title, n.Text)).Single());
+        }
+
         static readonly Dictionary<string, string> Telas = new Dictionary<string, string>
         {
             ["AULA"] = "AulaAndroidView", ["AULA_LISTA"] = "AulaListaView", ["AULA_DETALHE"] = "AulaDetalheView",

@@ -200,5 +200,30 @@ namespace Core.Tests.Jobs
             Assert.Equal(SituacaoDownloadEnum.NaoBaixado, anexo.DownloadAnexo.SituacaoDownload);
             Assert.Empty(telefone.IntentsIniciados);
         }
+
+        // The server is unavailable when the phone fetches the attachment.
+        class ServidorIndisponivel : HttpMessageHandler
+        {
+            protected override System.Threading.Tasks.Task<HttpResponseMessage> SendAsync(HttpRequestMessage requisicao, CancellationToken token)
+                => System.Threading.Tasks.Task.FromResult(new HttpResponseMessage(System.Net.HttpStatusCode.ServiceUnavailable));
+        }
+
+        [Fact]
+        public void AnexoQueFalhaAoBaixarDeixaDeBaixar()
+        {
+            var telefone = Aplicativo.Logado();
+            telefone.Permissao<Permissions.StorageWrite>(PermissionStatus.Granted);
+            var detalhe = AbrirConversa(telefone, Secretaria);
+            var anexo = detalhe.Recados.SelectMany(g => g).Single(m => m.CdRecadoRobo == 1602);
+
+            var http = Android.App.DownloadManager.Http;
+            Android.App.DownloadManager.Http = new HttpClient(new ServidorIndisponivel());
+            try { telefone.Tocar(detalhe.SelecionarAnexoCommand, anexo); }
+            finally { Android.App.DownloadManager.Http = http; }
+
+            Assert.True(telefone.AguardarAte(() => anexo.DownloadAnexo.SituacaoDownload != SituacaoDownloadEnum.Baixando));
+            telefone.Tocar(detalhe.SelecionarAnexoCommand, anexo);
+            Assert.Equal("Ops, algo está errado: O arquivo solicitado não foi encontrado. Baixe-o novamente para realizar a operação. [Ok, entendi]", telefone.Dialogo?.ToString());
+        }
     }
 }
