@@ -17,15 +17,13 @@ namespace Core.Fake
 
         public DisciplinaLanratorFake()
         {
-            // The resolved course repository is discarded when the scope ends and never used.
+            // Every subject gets the first course of the course repository.
+            CursoModel _curso = null;
             using (var scope = App.Container.BeginLifetimeScope())
             {
                 var curso = scope.Resolve<ICursoRepository>();
+                _curso = curso.CarregarCursos().FirstOrDefault();
             }
-
-            // Every subject gets a null course, so filtering by course only matches enrolments
-            // whose course is also null.
-            CursoModel _curso = null;
 
             _disciplinas = new List<DisciplinaModel>();
 
@@ -78,12 +76,12 @@ namespace Core.Fake
         }
 
         /// <summary>
-        /// Compares course objects by reference; throws if matriculaModel or its ObjTurma is null.
+        /// Compares courses by CdCurso; throws if matriculaModel or its ObjTurma is null.
         /// Results are sorted by name.
         /// </summary>
         public IList<DisciplinaModel> CarregaDados(MatriculaModel matriculaModel)
         {
-            return _disciplinas.Where(m => m.ObjCurso == matriculaModel.ObjTurma.ObjCurso).OrderBy(m => m.DsDisciplina).ToList();
+            return _disciplinas.Where(m => m.ObjCurso?.CdCurso == matriculaModel.ObjTurma.ObjCurso?.CdCurso).OrderBy(m => m.DsDisciplina).ToList();
         }
 
         /// <summary>

@@ -15,7 +15,7 @@ namespace Core.Repositories
     {
         public async Task Mensagem(string titulo, string mensagem, string botaoOk = null)
         {
-            await Application.Current.MainPage.DisplayAlert(titulo, mensagem, botaoOk);
+            await Application.Current.MainPage.DisplayAlert(titulo, mensagem, botaoOk ?? "Ok");
         }
 
         /// <summary>
@@ -23,7 +23,7 @@ namespace Core.Repositories
         /// </summary>
         public async Task<bool> MensagemPerguntaAsync(string titulo, string mensagem, string botaoOk = null, string botaoCancela = null)
         {
-            return await Application.Current.MainPage.DisplayAlert(titulo, mensagem, botaoOk, botaoCancela);
+            return await Application.Current.MainPage.DisplayAlert(titulo, mensagem, botaoOk, botaoCancela ?? "Cancelar");
         }
 
         /// <summary>

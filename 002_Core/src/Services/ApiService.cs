@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Net.Http;
@@ -140,7 +141,7 @@ namespace Core.Services
         {
             // The device time is stored before each call, formatted as "yyyy-MM-dd HH:mm:ss", for
             // example "2024-03-05 14:07:09".
-            AppConfig.ApiDsDataDispositivo = DateTimeOffset.Now.ToString("yyyy-MM-dd HH:mm:ss");
+            AppConfig.ApiDsDataDispositivo = DateTimeOffset.Now.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
 
             var resultadoApi = await RefitPlugin.Instance.ResolveApi<IRoboApi>(_url).Login(login);
             // A failed login returns quietly. Nothing is saved, and the caller gets no sign that
@@ -168,7 +169,7 @@ namespace Core.Services
 
         public async Task Sincronizar(EnviaSincronizacaoDTOApi enviaSincronizacaoDTOApi, string dsFiltro, CancellationToken cancellationToken)
         {
-            AppConfig.ApiDsDataDispositivo = DateTimeOffset.Now.ToString("yyyy-MM-dd HH:mm:ss");
+            AppConfig.ApiDsDataDispositivo = DateTimeOffset.Now.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
 
             // ConfigureAwait(false) means the saves that follow may run off the UI thread.
             var resultadoApi = await RefitPlugin.Instance.ResolveApi<IRoboApi>(_url).Sincronizar(enviaSincronizacaoDTOApi, dsFiltro, cancellationToken).ConfigureAwait(false);
@@ -195,11 +196,11 @@ namespace Core.Services
                 return;
             }
 
-            AppConfig.ApiDsDataDispositivo = DateTimeOffset.Now.ToString("yyyy-MM-dd HH:mm:ss");
+            AppConfig.ApiDsDataDispositivo = DateTimeOffset.Now.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
 
             // The base date goes to the server as "yyyy-MM-dd HH:mm:ss" in its own offset; the
             // offset itself is not sent.
-            var resultadoApi = await RefitPlugin.Instance.ResolveApi<IRoboApi>(_url).Sincronizar(enviaSincronizacaoDTOApi, dsFiltro, cancellationToken, dtBase.Value.ToString("yyyy-MM-dd HH:mm:ss")).ConfigureAwait(false);
+            var resultadoApi = await RefitPlugin.Instance.ResolveApi<IRoboApi>(_url).Sincronizar(enviaSincronizacaoDTOApi, dsFiltro, cancellationToken, dtBase.Value.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture)).ConfigureAwait(false);
             if (!resultadoApi.Sucesso)
             {
                 return;
@@ -214,7 +215,7 @@ namespace Core.Services
 
         public async Task SincronizarControleConteudo(EnviaSincronizacaoDTOApi enviaSincronizacaoDTOApi, string dsFiltro)
         {
-            AppConfig.ApiDsDataDispositivo = DateTimeOffset.Now.ToString("yyyy-MM-dd HH:mm:ss");
+            AppConfig.ApiDsDataDispositivo = DateTimeOffset.Now.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
 
             // Only the content-control records are saved here. The sync date and the resources are
             // left unchanged.

@@ -69,7 +69,7 @@ namespace Core.Services
                     return;
                 }
 
-                var resource = Application.Current.Resources[nome];
+                Application.Current.Resources.TryGetValue(nome, out var resource);
 
                 // This compares references, so an equal string held in a different object is still
                 // written again.

@@ -108,5 +108,18 @@ namespace Core.Tests.Jobs
             Assert.Equal("Linguagem  ", Disciplinas(boletim));
             Assert.Equal("Leitura e escrita: Leitura e escrita, Convivência", Lista(telefone, boletim, "Linguagem"));
         }
+
+        [Fact]
+        public void PushDeUmaProvaQueOCelularNaoTemAbreODetalheSemProva()
+        {
+            var telefone = Aplicativo.Logado();
+            telefone.EntregarPush(new System.Collections.Generic.Dictionary<string, string>
+                { ["cd_pessoa"] = "1002", ["tela"] = "BOLETIM_DETALHE", ["titulo_tela"] = "Nota lançada", ["cd_fi_prova"] = "899" }, corpo: "Nota lançada");
+            telefone.TocarNotificacao();
+
+            Assert.Equal("page: Nota lançada [BoletimDetalheView]", telefone.Tela);
+            Assert.Null(telefone.ViewModel<BoletimDetalheViewModel>().Prova);
+            Assert.Null(telefone.Dialogo);
+        }
     }
 }

@@ -181,10 +181,10 @@ namespace Core.Services.Databases
                     aulaModel.DsEtapaDescricao = aula.DsEtapaDescricao;
                     aulaModel.SnAtivo = aula.SnAtivo;
 
-                    // The received mark is driven by the server copy: only items the server has no
-                    // receipt date for get a local date and queued receipt records. When the
-                    // server already has one, the local DtRecebido is left as it was.
-                    if (aula.DtRecebido == null)
+                    // The received mark is driven by the server copy: only items neither the server
+                    // nor the device has a receipt date for get a local date and queued receipt
+                    // records, once. When the server already has one, the local DtRecebido takes it.
+                    if (aula.DtRecebido == null && aulaModel.DtRecebido == default(DateTimeOffset))
                     {
                         aulaModel.DtRecebido = dt;
 
@@ -220,6 +220,10 @@ namespace Core.Services.Databases
                             };
                             tempRealm.Add(controleConteudoModel);
                         }
+                    }
+                    else if (aula.DtRecebido != null)
+                    {
+                        aulaModel.DtRecebido = aula.DtRecebido.Value;
                     }
 
                     // Read state always follows the server, so a local read not yet confirmed is

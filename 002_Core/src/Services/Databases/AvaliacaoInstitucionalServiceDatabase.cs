@@ -170,9 +170,9 @@ namespace Core.Services.Databases
                             avaliacaoInstitucionalModel.NrStatus = avaliacao.NrStatus;
                             avaliacaoInstitucionalModel.DsStatus = avaliacao.DsStatus;
                             avaliacaoInstitucionalModel.SnAtivo = avaliacao.SnAtivo;
-                            // A receipt record is queued only when the server has no receipt date,
-                            // matching the lesson sync.
-                            if (avaliacao.DtRecebido == null)
+                            // A receipt record is queued only when neither the server nor the device
+                            // has a receipt date, matching the lesson sync.
+                            if (avaliacao.DtRecebido == null && avaliacaoInstitucionalModel.DtRecebido == null)
                             {
                                 avaliacaoInstitucionalModel.DtRecebido = dt;
 
@@ -190,6 +190,10 @@ namespace Core.Services.Databases
                                     CdStatusSincronizacao = 1
                                 };
                                 tempRealm.Add(controleConteudoModel);
+                            }
+                            else if (avaliacao.DtRecebido != null)
+                            {
+                                avaliacaoInstitucionalModel.DtRecebido = avaliacao.DtRecebido;
                             }
 
                             // Read state always follows the server value.

@@ -62,9 +62,9 @@ namespace Core.Services.Databases
                 realm.Add(fiProvaModel, update: false);
 
                 var configuracao = _configuracao.Carregar();
-                // A control record is written only when a profile with a person is selected. The
-                // person's client must also be set, since it is dereferenced.
-                if (configuracao != null && configuracao.ObjPerfilSelecionado != null && configuracao.ObjPerfilSelecionado.ObjPessoa != null)
+                // A control record is written only when a profile with a person and the person's
+                // client is selected, since the client is dereferenced.
+                if (configuracao != null && configuracao.ObjPerfilSelecionado != null && configuracao.ObjPerfilSelecionado.ObjPessoa != null && configuracao.ObjPerfilSelecionado.ObjPessoa.ObjCliente != null)
                 {
                     var controleConteudoModel = new ControleConteudoModel
                     {
@@ -111,11 +111,11 @@ namespace Core.Services.Databases
                     model.VlNota = fiProva.VlNota;
                     model.SnAtivo = fiProva.SnAtivo;
 
-                    // A missing receive date from the server means this is the first time the
-                    // device has seen the result. It is stamped now and logged once in a control
-                    // record. This dereferences ObjPessoa and its client, so the person must
-                    // already be synced locally.
-                    if (!fiProva.DtRecebido.HasValue)
+                    // A missing receive date from the server and locally means this is the first
+                    // time the device has seen the result. It is stamped now and logged once in a
+                    // control record. This dereferences ObjPessoa and its client, so the person
+                    // must already be synced locally.
+                    if (!fiProva.DtRecebido.HasValue && model.DtRecebido == default(System.DateTimeOffset))
                     {
                         model.DtRecebido = agora;
 
@@ -132,6 +132,10 @@ namespace Core.Services.Databases
                             CdStatusSincronizacao = 1
                         };
                         tempRealm.Add(controleConteudoModel, update: false);
+                    }
+                    else if (fiProva.DtRecebido.HasValue)
+                    {
+                        model.DtRecebido = fiProva.DtRecebido.Value;
                     }
 
                     // The read state always follows the server's read date. A result marked read

@@ -99,12 +99,12 @@ namespace Core.Services.Databases
                     if (item.CdPessoa.HasValue)
                     {
                         // Item chegou no app
-                        if (!item.DtRecebido.HasValue)
+                        if (!item.DtRecebido.HasValue && linhaTempoModel.DtRecebido == default(DateTimeOffset))
                         {
                             linhaTempoModel.DtRecebido = dt;
                             tempRealm.Add(CriarControleConteudo(linhaTempoModel, dt, null), update: false);
                         }
-                        else
+                        else if (item.DtRecebido.HasValue)
                         {
                             linhaTempoModel.DtRecebido = item.DtRecebido.Value;
                         }

@@ -133,12 +133,12 @@ namespace Core.Services.Databases
                     materialModel.SnAtivo = material.SnAtivo;
 
                     // Material chegou no app
-                    if (!material.DtRecebido.HasValue)
+                    if (!material.DtRecebido.HasValue && materialModel.DtRecebido == default(DateTimeOffset))
                     {
                         materialModel.DtRecebido = dt;
                         tempRealm.Add(CriarControleConteudo(materialModel, dt, null), update: false);
                     }
-                    else
+                    else if (material.DtRecebido.HasValue)
                     {
                         materialModel.DtRecebido = material.DtRecebido.Value;
                     }

@@ -127,8 +127,8 @@ namespace Core.Services.Databases
                     media.DsCampo = item.DsCampo;
 
                     // A null DtRecebido from the server means receipt was never reported, so a
-                    // receipt is queued; with it set, no receipt is added.
-                    if (item.DtRecebido == null)
+                    // receipt is queued once; with it set, no receipt is added and its date is kept.
+                    if (item.DtRecebido == null && media.DtRecebido == default(DateTimeOffset))
                     {
                         media.DtRecebido = dtRecebido;
 
@@ -146,6 +146,10 @@ namespace Core.Services.Databases
                         };
 
                         tempRealm.Add(controle);
+                    }
+                    else if (item.DtRecebido != null)
+                    {
+                        media.DtRecebido = item.DtRecebido.Value;
                     }
 
 

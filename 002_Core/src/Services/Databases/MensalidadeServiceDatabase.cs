@@ -203,9 +203,9 @@ namespace Core.Services.Databases
                     mensalidade.DsLinkPix = item.DsLinkPix;
 
 
-                    // Receipt queued only when the server has no received date yet, using the
-                    // person's responsible and client codes.
-                    if (item.DtRecebido == null)
+                    // Receipt queued only when neither the server nor the device has a received
+                    // date yet, using the person's responsible and client codes.
+                    if (item.DtRecebido == null && mensalidade.DtRecebido == default(DateTimeOffset))
                     {
                         mensalidade.DtRecebido = dtRecebido;
 
@@ -223,6 +223,10 @@ namespace Core.Services.Databases
                         };
 
                         tempRealm.Add(controle);
+                    }
+                    else if (item.DtRecebido != null)
+                    {
+                        mensalidade.DtRecebido = item.DtRecebido.Value;
                     }
 
 

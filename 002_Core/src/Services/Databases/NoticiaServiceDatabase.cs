@@ -160,7 +160,7 @@ namespace Core.Services.Databases
                     else
                     {
                         // Notícia chegou no app
-                        if (!noticia.DtRecebido.HasValue)
+                        if (!noticia.DtRecebido.HasValue && noticiaModelRealmd.DtRecebido == default(DateTimeOffset))
                         {
                             noticiaModelRealmd.DtRecebido = dateTime;
                             var controleConteudo = new ControleConteudoModel
@@ -177,6 +177,10 @@ namespace Core.Services.Databases
                             };
 
                             tempRealm.Add(controleConteudo, update: false);
+                        }
+                        else if (noticia.DtRecebido.HasValue)
+                        {
+                            noticiaModelRealmd.DtRecebido = noticia.DtRecebido.Value;
                         }
 
                         // The read state always follows the server, so a local read not yet

@@ -70,9 +70,9 @@ namespace Core.Services.Databases
 
             if (paramVersacaoMinima != null)
             {
-                // The comparison is ordinal on text, not numeric: "v3.100" sorts below "v3.91", so
-                // a version like that would not be seen as newer.
-                if(string.Compare(paramVersacaoMinima.DsValor, "v3.91", System.StringComparison.OrdinalIgnoreCase) > 0)
+                // The comparison is numeric per part after the "v": "v3.100" is newer than "v3.91".
+                // A value that is not a version is not seen as newer.
+                if(System.Version.TryParse(paramVersacaoMinima.DsValor?.TrimStart('v', 'V'), out var versaoMinima) && versaoMinima > new System.Version(3, 91))
                 {
                     return VersaoAppEnum.VersaoObsoleta;
                 }
@@ -83,7 +83,7 @@ namespace Core.Services.Databases
             
             if (paramUltimaVersao != null)
             {
-                if (string.Compare(paramUltimaVersao.DsValor, "v3.91", System.StringComparison.OrdinalIgnoreCase) > 0)
+                if (System.Version.TryParse(paramUltimaVersao.DsValor?.TrimStart('v', 'V'), out var ultimaVersao) && ultimaVersao > new System.Version(3, 91))
                 {
                     return VersaoAppEnum.NovaVersaoDisponivel;
                 }

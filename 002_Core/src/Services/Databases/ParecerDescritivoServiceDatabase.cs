@@ -69,10 +69,10 @@ namespace Core.Services.Databases
                     parecerModel.SnAtivo = parecer.SnAtivo;
 
                     // A null DtRecebido from the server means the device has not yet confirmed
-                    // receipt. The local row is stamped and a pending control entry is queued so
-                    // the confirmation can be sent. When the server already has a date, the local
-                    // DtRecebido is left unchanged.
-                    if (parecer.DtRecebido == null)
+                    // receipt. The local row is stamped once and a pending control entry is queued
+                    // so the confirmation can be sent. When the server already has a date, the
+                    // local DtRecebido takes it.
+                    if (parecer.DtRecebido == null && parecerModel.DtRecebido == default(DateTimeOffset))
                     {
                         parecerModel.DtRecebido = now;
 
@@ -90,6 +90,10 @@ namespace Core.Services.Databases
                         };
 
                         tempRealm.Add(conteudo, false);
+                    }
+                    else if (parecer.DtRecebido != null)
+                    {
+                        parecerModel.DtRecebido = parecer.DtRecebido.Value;
                     }
 
                     parecerModel.DtLido = parecer.DtLido;

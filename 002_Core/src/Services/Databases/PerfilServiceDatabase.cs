@@ -40,7 +40,7 @@ namespace Core.Services.Databases
         public IList<PerfilModel> CarregarDados()
         {
             return RealmPlugin.Instance.GetRealm().All<PerfilModel>()
-                                                    .OrderBy(p => p.ObjPessoa)
+                                                    .OrderBy(p => p.ObjPessoa.CdPessoa)
                                                     .ToList();
         }
 
@@ -53,7 +53,7 @@ namespace Core.Services.Databases
         {
             Realms.Realm realmInstance = RealmPlugin.Instance.GetRealm();
             List<PerfilDTO> lstPerfis = new List<PerfilDTO>();
-            IList<PerfilModel> lstPerfisModel = realmInstance.All<PerfilModel>().OrderBy(p => p.ObjPessoa).ToList();
+            IList<PerfilModel> lstPerfisModel = realmInstance.All<PerfilModel>().OrderBy(p => p.ObjPessoa.CdPessoa).ToList();
 
             foreach (PerfilModel perfilModel in lstPerfisModel)
             {

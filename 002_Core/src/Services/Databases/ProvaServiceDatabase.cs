@@ -15,9 +15,14 @@ namespace Core.Services.Databases
     {
         public ProvaDTO CarregarPorId(int cdMatricula, int cdProva, System.DateTimeOffset dtComparacao)
         {
-            // Only the first active exam for this enrolment is used; when none matches, query is
-            // null and the null is passed on to the DTO and to the hide check.
+            // Only the first active exam for this enrolment is used; when none matches, null is
+            // returned.
             var query = RealmPlugin.Instance.GetRealm().All<ProvaModel>().Where(p => p.CdMatricula == cdMatricula).Where(p => p.CdProva == cdProva).Where(p => p.SnAtivo == true).FirstOrDefault();
+            if (query == null)
+            {
+                return null;
+            }
+
             ProvaDTO dto = new ProvaDTO(query);
 
             // The grade is hidden in the returned DTO only; the stored model keeps its value.
@@ -34,6 +39,11 @@ namespace Core.Services.Databases
             // Same lookup keyed by CdFiProva instead of enrolment and exam, with the same hide
             // rule applied afterwards.
             var query = RealmPlugin.Instance.GetRealm().All<ProvaModel>().Where(p => p.CdFiProva == cdFiProva).Where(p => p.SnAtivo == true).FirstOrDefault();
+            if (query == null)
+            {
+                return null;
+            }
+
             ProvaDTO dto = new ProvaDTO(query);
 
             if (VerificarSeDeveEsconderNotaProva(query, dtComparacao))
@@ -186,10 +196,9 @@ namespace Core.Services.Databases
                     provaExists.SnLiberaNotasAposFimEtapa = prova.SnLiberaNotasAposFimEtapa;
                     provaExists.SnAtivo = prova.SnAtivo;
 
-                    // The receipt is queued only when the server has no received date yet. The
-                    // same batch synced again before the server records it will queue receipts
-                    // again.
-                    if (!prova.DtRecebido.HasValue)
+                    // The receipt is queued only when neither the server nor the device has a
+                    // received date yet; a date from the server is copied.
+                    if (!prova.DtRecebido.HasValue && provaExists.DtRecebido == default(System.DateTimeOffset))
                     {
                         provaExists.DtRecebido = now;
 
@@ -221,6 +230,10 @@ namespace Core.Services.Databases
                                 CdStatusSincronizacao = 1
                             }, update: false);
                         }
+                    }
+                    else if (prova.DtRecebido.HasValue)
+                    {
+                        provaExists.DtRecebido = prova.DtRecebido.Value;
                     }
 
                     // Read state is taken from the server, so a local read mark that has not been

@@ -54,8 +54,7 @@ namespace Core.Services.Databases
                     }
 
                     // The link is null when that origin/destination record is not stored locally.
-                    // The receipt below dereferences it through ObjCliente, so a missing link or
-                    // client throws and aborts the whole batch.
+                    // The receipt below then carries client 0.
                     recadoChatExists.ObjRecadoOrigemDestino = tempRealm.Find<RecadoOrigemDestinoModel>(recadoChat.CdOrigemDestino);
                     recadoChatExists.CdGrupo = recadoChat.CdGrupo;
                     recadoChatExists.DsPapelOrigem = recadoChat.DsPapelOrigem;
@@ -108,7 +107,7 @@ namespace Core.Services.Databases
                         recadoMensagemExists.DtPrazoAutorizacao = recadoMensagem.DtPrazoAutorizacao;
                         recadoMensagemExists.ObjRecadoCategoria = tempRealm.Find<RecadoCategoriaModel>(recadoMensagem.CdCategoria);
                         recadoMensagemExists.SnAtivo = recadoMensagem.SnAtivo;
-                        recadoMensagemExists.DtRecebido = recadoMensagem.DtRecebido;
+                        recadoMensagemExists.DtRecebido = recadoMensagem.DtRecebido ?? recadoMensagemExists.DtRecebido;
                         recadoMensagemExists.DtLido = recadoMensagem.DtLido;
                         recadoMensagemExists.CdResponsavel = recadoMensagem.CdResponsavel;
                         recadoMensagemExists.NrTipo = recadoMensagem.NrTipo;
@@ -123,10 +122,11 @@ namespace Core.Services.Databases
                         tempRealm.Add(recadoMensagemExists, update: false);
 
                         // Receipts and read state are kept only for type 2 messages. Other types
-                        // keep the DtRecebido and DtLido values copied above.
+                        // keep the DtRecebido and DtLido values copied above. A received date
+                        // already stamped on the device is kept until the server has one.
                         if (recadoMensagem.NrTipo == 2)
                         {
-                            if (!recadoMensagem.DtRecebido.HasValue)
+                            if (!recadoMensagemExists.DtRecebido.HasValue)
                             {
                                 // Without CdRecadoRobo there is no server id to report, so no
                                 // receipt is queued and DtRecebido stays null.
@@ -143,7 +143,7 @@ namespace Core.Services.Databases
                                         CdConteudo = recadoMensagemExists.CdRecadoRobo.Value,
                                         CdResponsavel = recadoMensagemExists.CdResponsavel,
                                         CdAluno = recadoMensagemExists.CdPessoaDestino,
-                                        CdCliente = recadoMensagemExists.ObjRecadoChat.ObjRecadoOrigemDestino.ObjCliente.CdCliente,
+                                        CdCliente = recadoMensagemExists.ObjRecadoChat.ObjRecadoOrigemDestino?.ObjCliente?.CdCliente ?? 0,
                                         DtRecebido = now,
                                         DtControle = now,
                                         CdStatusSincronizacao = 1

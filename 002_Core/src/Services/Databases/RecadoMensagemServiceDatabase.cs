@@ -158,7 +158,7 @@ namespace Core.Services.Databases
                             CdConteudo = (int)recado.CdRecadoRobo,
                             CdResponsavel = recado.CdResponsavel,
                             CdAluno = recado.CdPessoaDestino,
-                            CdCliente = recado.ObjRecadoChat.ObjRecadoOrigemDestino.ObjCliente.CdCliente,
+                            CdCliente = recado.ObjRecadoChat.ObjRecadoOrigemDestino?.ObjCliente?.CdCliente ?? 0,
                             DtLido = dataLido,
                             DtControle = dataLido,
                             CdStatusSincronizacao = (int)ControleConteudoEnum.StatusSincronizacao.AguardandoEnvio

@@ -118,9 +118,9 @@ namespace Core.Services.Databases
                             localRotina.MeDescricaoDetalhe = rotina.MeDescricaoDetalhe;
 
                             // A null DtRecebido from the server means the receipt was never
-                            // reported. This stamps it locally and queues a report. If the server
-                            // keeps sending null, each sync queues another event.
-                            if (rotina.DtRecebido is null)
+                            // reported. This stamps it locally and queues a report once. A date
+                            // from the server is copied.
+                            if (rotina.DtRecebido is null && localRotina.DtRecebido == default(DateTimeOffset))
                             {
                                 localRotina.DtRecebido = dtControle;
 
@@ -138,6 +138,10 @@ namespace Core.Services.Databases
                                 };
 
                                 tempRealm.Add(controleConteudoModel, update: false);
+                            }
+                            else if (rotina.DtRecebido != null)
+                            {
+                                localRotina.DtRecebido = rotina.DtRecebido.Value;
                             }
 
                             // Read state always follows the server and overwrites any local read

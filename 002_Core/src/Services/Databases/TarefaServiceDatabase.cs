@@ -142,9 +142,9 @@ namespace Core.Services.Databases
                             localTarefa.DtPrazoEntrega = tarefa.DtPrazoEntrega;
 
                             // A null DtRecebido means the receipt was never reported. The task
-                            // gets a local timestamp and a queued event, and this repeats on every
-                            // sync until the server records it.
-                            if (tarefa.DtRecebido is null)
+                            // gets a local timestamp and a queued event once. A date from the
+                            // server is copied.
+                            if (tarefa.DtRecebido is null && localTarefa.DtRecebido == default(DateTimeOffset))
                             {
                                 localTarefa.DtRecebido = dtControle;
 
@@ -162,6 +162,10 @@ namespace Core.Services.Databases
                                 };
 
                                 tempRealm.Add(controleConteudoModel, update: false);
+                            }
+                            else if (tarefa.DtRecebido != null)
+                            {
+                                localTarefa.DtRecebido = tarefa.DtRecebido.Value;
                             }
 
                             // SnLido is derived from DtLido. For example, a null DtLido gives
