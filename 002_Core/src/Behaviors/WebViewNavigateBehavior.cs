@@ -81,6 +81,14 @@ namespace Core.Behaviors
             OnBindingContextChanged();
         }
 
+        protected override void OnBindingContextChanged()
+        {
+            base.OnBindingContextChanged();
+            // Behaviors do not inherit the binding context, so the WebView's context is copied
+            // here to let the commands bind against the screen's view model.
+            BindingContext = _uiObject.BindingContext;
+        }
+
         void OnNavigating(object sender, WebNavigatingEventArgs e)
         {
             if (NavigatingCommand == null) return;

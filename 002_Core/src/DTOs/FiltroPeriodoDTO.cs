@@ -24,7 +24,7 @@ namespace Core.DTOs
         /// <summary>
         /// A range whose start and end fall on the same day counts as valid.
         /// </summary>
-        public bool IsValid => DtInicio <= DtFim;
+        public bool IsValid => DtInicio.Date <= DtFim.Date;
 
         public bool IsInvalid => !IsValid;
     }

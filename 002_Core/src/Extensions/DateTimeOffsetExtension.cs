@@ -21,10 +21,12 @@ namespace Core.Extensions
         {
 
             var agora = DateTimeOffset.Now;
+            // The last seven days keep their labels across a change of month or year.
+            var recente = data.Date >= agora.AddDays(-6).Date && data.Date <= agora.Date;
 
-            if (data.Year == agora.Year)
+            if (data.Year == agora.Year || recente)
             {
-                if (data.Month == agora.Month)
+                if (data.Month == agora.Month || recente)
                 {
                     if (data.Day == agora.Day)
                     {
@@ -88,10 +90,12 @@ namespace Core.Extensions
         {
 
             var agora = DateTimeOffset.Now;
+            // The last seven days keep their labels across a change of month or year.
+            var recente = data.Date >= agora.AddDays(-6).Date && data.Date <= agora.Date;
 
-            if (data.Year == agora.Year)
+            if (data.Year == agora.Year || recente)
             {
-                if (data.Month == agora.Month)
+                if (data.Month == agora.Month || recente)
                 {
                     if (data.Day == agora.Day)
                     {

@@ -407,7 +407,8 @@ namespace Core.Repositories
 
         /// <summary>
         /// Pages are created by convention and bound to a view model resolved from the container;
-        /// returns a page without view model when resolving yields null.
+        /// returns a page without view model when resolving yields null, and null when creating or
+        /// initialising them throws.
         /// </summary>
         private Page ResolvePage<TViewModel>(string titulo, Dictionary<string, string> parametros = null)
             where TViewModel : BaseViewModel
@@ -451,6 +452,7 @@ namespace Core.Repositories
             catch (Exception ex)
             {
                 AnalyticsPlugin.Instance.TrackError(ex);
+                page = null;
             }
             return page;
         }

@@ -154,6 +154,7 @@ namespace Core.ViewModels
             // held.
             if (Etapas.Count == 0)
             {
+                IsBusy = false;
                 return;
             }
             
@@ -165,6 +166,7 @@ namespace Core.ViewModels
                 _etapaAtual = _etapas.Where(te => te.NrEtapa == nrEtapa).FirstOrDefault();
                 if (_etapaAtual == null)
                 {
+                    IsBusy = false;
                     return;
                 }
                 EtapaAtual = _etapaAtual?.NrEtapa;
@@ -175,12 +177,12 @@ namespace Core.ViewModels
         
         private void CarregarDisciplinas(EtapaModel etapaModel)
         {
-            // Nothing loads until at least one sync has happened. This is also the only path that
-            // clears IsBusy, so a missing sync date leaves the busy indicator that
-            // AguardarCarregamento set.
+            // Nothing loads until at least one sync has happened; the busy indicator that
+            // AguardarCarregamento set is cleared either way.
             var etapaAtualizacao = _configuracaoModel?.DtUltimaSincronizacao;
             if (etapaAtualizacao == null)
             {
+                IsBusy = false;
                 return;
             }
 

@@ -101,6 +101,7 @@ namespace Core.ViewModels
         {
             if (Etapas.Count == 0)
             {
+                IsBusy = false;
                 return;
             }
 
@@ -112,6 +113,7 @@ namespace Core.ViewModels
                 _etapaAtual = _etapas.Where(te => te.NrEtapa == etapaKey).FirstOrDefault();
                 if (_etapaAtual == null)
                 {
+                    IsBusy = false;
                     return;
                 }
 
@@ -126,6 +128,7 @@ namespace Core.ViewModels
             var dtUltimaSincronizacao = _configuracaoModel?.DtUltimaSincronizacao;
             if (!dtUltimaSincronizacao.HasValue)
             {
+                IsBusy = false;
                 return;
             }
 
@@ -141,8 +144,7 @@ namespace Core.ViewModels
                 dtUltimaSincronizacao.Value);
 
             Disciplinas = new ObservableCollection<DisciplinaBoletimDTO>(disciplinaLista);
-            // Clears the busy state set by AguardarCarregamento. The early return when there is no
-            // sync date leaves IsBusy true.
+            // Clears the busy state set by AguardarCarregamento, as each early return above does.
             IsBusy = false;
         }
 

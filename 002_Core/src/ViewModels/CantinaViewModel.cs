@@ -22,7 +22,7 @@ namespace Core.ViewModels
 		private readonly ICantinaExtratoConsumoRepository _cantinaExtratoConsumo;
 		/// <summary>
 		/// Stays null when there is no configuration or no selected profile; then Init loads
-		/// nothing, and Reload or AtualizarFiltro would throw on _cdPessoa.Value.
+		/// nothing, and neither do Reload or AtualizarFiltro.
 		/// </summary>
 		private int? _cdPessoa;
 		private FiltroCantinaPeriodoDTO _filtro;
@@ -161,6 +161,9 @@ namespace Core.ViewModels
 
 		public override void Reload()
 		{
+			if (_cdPessoa == null)
+				return;
+
 			AtualizarSaldo();
 			AtualizarExtrato();
 		}
@@ -172,6 +175,9 @@ namespace Core.ViewModels
 		public void AtualizarFiltro(FiltroCantinaPeriodoDTO filtro)
 		{
 			_filtro = filtro;
+			if (_cdPessoa == null)
+				return;
+
 			AtualizarExtrato();
 			AtualizarDescricaoFiltro();
 		}

@@ -89,12 +89,15 @@ namespace Core.ViewModels
 
 		private async Task SelecionaItem(CursoModel cursoModel)
 		{
-			// Courses without a link do nothing when tapped; an invalid link still throws in the
-			// Uri constructor.
+			// Courses without a link, or whose link is not an absolute address, do nothing when
+			// tapped.
 			if (string.IsNullOrEmpty(cursoModel.DsLinkCurso))
 				return;
 
-			await Launcher.TryOpenAsync(new System.Uri(cursoModel.DsLinkCurso));
+			if (!System.Uri.TryCreate(cursoModel.DsLinkCurso, System.UriKind.Absolute, out System.Uri uri))
+				return;
+
+			await Launcher.TryOpenAsync(uri);
 		}
 		#endregion
 	}

@@ -274,11 +274,11 @@ namespace Core.ViewModels
                         AnalyticsPlugin.Instance.TrackError(ex);
 
                         // Refit error bodies are read as the API error DTO and its message is
-                        // shown to the user as is.
+                        // shown to the user as is; an empty or non-JSON body gives the generic one.
                         if (ex is ApiException)
                         {
-                            var json = await ((ApiException)ex).GetContentAsAsync<RecebeRespostaErroDTOApi>();
-                            await _message.Mensagem("Ops, algo está errado", json.Mensagem, "Ok, entendi");
+                            var json = await ((ApiException)ex).GetContentAsAsync<RecebeRespostaErroDTOApi>().ContinueWith(t => t.IsFaulted ? null : t.Result);
+                            await _message.Mensagem("Ops, algo está errado", json?.Mensagem ?? "Não foi possível realizar o login", "Ok, entendi");
                         }
                         else if (ex is WebException)
                         {
@@ -345,8 +345,9 @@ namespace Core.ViewModels
 
                 if (ex is ApiException)
                 {
-                    var json = await ((ApiException)ex).GetContentAsAsync<RecebeRespostaErroDTOApi>();
-                    await _message.Mensagem("Ops, algo está errado", json.Mensagem, "Ok, entendi");
+                    // An empty or non-JSON error body gives the generic message.
+                    var json = await ((ApiException)ex).GetContentAsAsync<RecebeRespostaErroDTOApi>().ContinueWith(t => t.IsFaulted ? null : t.Result);
+                    await _message.Mensagem("Ops, algo está errado", json?.Mensagem ?? "Não foi possível realizar o login", "Ok, entendi");
                 }
                 else if (ex is WebException)
                 {

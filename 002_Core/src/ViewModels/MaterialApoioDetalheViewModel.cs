@@ -385,12 +385,14 @@ namespace Core.ViewModels
 
         async Task AbrirLinkMaterial()
         {
-            // A null Material or an empty link does nothing; a malformed link makes the Uri
-            // constructor throw.
+            // A null Material, an empty link or one that is not an absolute address does nothing.
             if (string.IsNullOrEmpty(Material?.DsLinkMaterial))
                 return;
 
-            await Launcher.TryOpenAsync(new Uri(Material.DsLinkMaterial));
+            if (!Uri.TryCreate(Material.DsLinkMaterial, UriKind.Absolute, out Uri uri))
+                return;
+
+            await Launcher.TryOpenAsync(uri);
         }
     }
 }

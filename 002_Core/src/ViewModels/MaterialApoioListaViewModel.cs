@@ -25,7 +25,7 @@ namespace Core.ViewModels
         /// Full list as loaded; Filtrar always works from it, while Materiais holds only what is
         /// shown.
         /// </summary>
-        private IList<MaterialApoioModel> _materiais;
+        private IList<MaterialApoioModel> _materiais = new List<MaterialApoioModel>();
 
         private ObservableCollection<MaterialApoioModel> _exibirMateriais;
         public ObservableCollection<MaterialApoioModel> Materiais
@@ -80,8 +80,7 @@ namespace Core.ViewModels
             if (parametros.ContainsKey(CD_TURMA))
                 cdTurma = Convert.ToInt32(parametros[CD_TURMA]);
 
-            // Without all three keys nothing loads and _materiais stays null, so Filtrar would
-            // throw on it.
+            // Without all three keys nothing loads and _materiais stays empty.
             if (!cdDisciplina.HasValue || !cdMatricula.HasValue || !cdTurma.HasValue)
                 return;
 
@@ -114,9 +113,9 @@ namespace Core.ViewModels
             }
 
             // Case-insensitive substring match on title or description, for example "mat" matches
-            // "Matemática". A null title or description throws.
-            List<MaterialApoioModel> itensFiltrados = _materiais.Where(m => m.DsTitulo.ToLower().Contains(Filtro.ToLower())
-                                                                       || m.MeDescricao.ToLower().Contains(Filtro.ToLower())).ToList();
+            // "Matemática". A null title or description never matches.
+            List<MaterialApoioModel> itensFiltrados = _materiais.Where(m => m.DsTitulo != null && m.DsTitulo.ToLower().Contains(Filtro.ToLower())
+                                                                       || m.MeDescricao != null && m.MeDescricao.ToLower().Contains(Filtro.ToLower())).ToList();
 
             MostrarItensFiltrados(itensFiltrados);
         }

@@ -316,8 +316,9 @@ namespace Core.ViewModels
                 else if (ex is Refit.ApiException)
                 {
                     // Refit errors carry the API's error body; its Mensagem is shown to the user.
-                    var mensagemErroApi = await ((Refit.ApiException)ex).GetContentAsAsync<RecebeRespostaErroDTOApi>();
-                    await _message.Mensagem("Ops, algo está errado", mensagemErroApi.Mensagem, "Ok, entendi");
+                    // An empty or non-JSON body gives the generic message.
+                    var mensagemErroApi = await ((Refit.ApiException)ex).GetContentAsAsync<RecebeRespostaErroDTOApi>().ContinueWith(t => t.IsFaulted ? null : t.Result);
+                    await _message.Mensagem("Ops, algo está errado", mensagemErroApi?.Mensagem ?? "Não foi possível carregar a linha digitável", "Ok, entendi");
                 }
                 else if (ex is WebException)
                     await _message.Mensagem("Ops, algo está errado", "Sua conexão falhou. Aguarde alguns instantes e tente novamente.", "Ok, entendi");

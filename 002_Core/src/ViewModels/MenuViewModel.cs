@@ -416,14 +416,15 @@ namespace Core.ViewModels
 
         /// <summary>
         /// Returns the server's message for API errors and a connection message for WebException.
-        /// Anything else returns null, which becomes the default text.
+        /// Anything else, and an API error with an empty or non-JSON body, returns null, which
+        /// becomes the default text.
         /// </summary>
         private async Task<string> CarregarMensagemExcecao(Exception e)
         {
             if (e is ApiException apiException)
             {
-                RecebeRespostaErroDTOApi errorContent = await apiException.GetContentAsAsync<RecebeRespostaErroDTOApi>();
-                return errorContent.Mensagem;
+                RecebeRespostaErroDTOApi errorContent = await apiException.GetContentAsAsync<RecebeRespostaErroDTOApi>().ContinueWith(t => t.IsFaulted ? null : t.Result);
+                return errorContent?.Mensagem;
             }
             else if (e is WebException)
             {
@@ -532,6 +533,7 @@ namespace Core.ViewModels
             IList<MenuGrupoDTO> menus = _menu.CarregarMenusApp(_configuracao.Carregar().ObjPerfilSelecionado);
 
             _visualizandoMenu = true;
+            TituloMenu = "Meus cursos";
 
             Menus.Clear();
 
@@ -544,7 +546,7 @@ namespace Core.ViewModels
         }
 
         /// <summary>
-        /// Marks the config view and empties the list. The loaded config menus are not added.
+        /// Marks the config view and fills the list with the config menus.
         /// </summary>
         public void AtualizaListaPerfis()
         {
@@ -552,6 +554,10 @@ namespace Core.ViewModels
 
             _visualizandoMenu = false;
             Menus.Clear();
+            foreach (var menu in menus)
+            {
+                Menus.Add(menu);
+            }
         }
 
         /// <summary>

@@ -570,11 +570,11 @@ namespace Core.ViewModels
 				_recadoChat.Atualizar(recadoMensagemModel.DtRecado, recadoMensagemModel.MeRecado, _recadoChatModel.CdRecadoChat);
 				_recadoMensagem.SalvarStatus(recadoMensagemModel.CdRecado, 2);
 				
-				// With no date group yet, the sent message is saved but not added to the list on
-				// screen.
+				// With no date group for the sent message's day yet, a new group is added for it.
 				var ultimoGrupoMensagem = Recados.LastOrDefault();
-				if (ultimoGrupoMensagem == null)
+				if (ultimoGrupoMensagem == null || ultimoGrupoMensagem.Titulo != recadoMensagemModel.GetNomeCurto())
 				{
+					Recados.Add(new GrupoRecadoModel(recadoMensagemModel.GetNomeCurto(), new[] { recadoMensagemModel }));
 					return;
 				}
 				

@@ -185,11 +185,11 @@ namespace Core.ViewModels
                 await Task.Delay(1000);
                 _configuracaoModel = _configuracao.Carregar();
                 // When the selected person is not the guardian, that person is sent as the
-                // dependent. cdDependente is never reset to null, so it keeps its last value if
-                // the profile later switches back to the guardian.
+                // dependent; for the guardian no dependent is sent.
                 cdResponsavel = _configuracaoModel.ObjPerfilSelecionado.ObjPessoa.CdResponsavel;
 
                 int cdPessoa = _configuracaoModel.ObjPerfilSelecionado.ObjPessoa.CdPessoa;
+                cdDependente = null;
                 if (cdResponsavel != cdPessoa)
                 {
                     cdDependente = cdPessoa;
@@ -232,10 +232,10 @@ namespace Core.ViewModels
         {
             if (e is Refit.ApiException)
             {
-                // Refit error bodies are read as RecebeRespostaErroDTOApi. A body that fails to
-                // parse throws here, inside the outer catch block.
-                RecebeRespostaErroDTOApi recebePeriodoFiltradoDTOApi = await ((Refit.ApiException)e).GetContentAsAsync<RecebeRespostaErroDTOApi>();
-                return recebePeriodoFiltradoDTOApi.Mensagem;
+                // Refit error bodies are read as RecebeRespostaErroDTOApi. An empty body, or one
+                // that fails to parse, gives null and so the generic text.
+                RecebeRespostaErroDTOApi recebePeriodoFiltradoDTOApi = await ((Refit.ApiException)e).GetContentAsAsync<RecebeRespostaErroDTOApi>().ContinueWith(t => t.IsFaulted ? null : t.Result);
+                return recebePeriodoFiltradoDTOApi?.Mensagem;
             }
 
             if (e is WebException)
@@ -309,8 +309,10 @@ namespace Core.ViewModels
                             File.Delete(caminhoArquivo);
                         }
 
-                        var webClient = new WebClient();
-                        webClient.DownloadFile(uri, caminhoArquivo);
+                        using (var webClient = new WebClient())
+                        {
+                            webClient.DownloadFile(uri, caminhoArquivo);
+                        }
 
                         // Opening the file and every property change go through the main thread
                         // because this block runs on a worker thread.

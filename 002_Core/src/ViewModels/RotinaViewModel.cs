@@ -25,8 +25,8 @@ namespace Core.ViewModels
         private readonly INavigationRepository _navigation;
 
         /// <summary>
-        /// Set from the selected profile's enrolment during Init; CarregarRotinas reads .Value, so
-        /// it must run after AtribuirMatriculaUsuarioLogado succeeds.
+        /// Set from the selected profile's enrolment during Init; without one CarregarRotinas
+        /// returns no routines.
         /// </summary>
         private int? _cdMatricula;
 
@@ -35,7 +35,7 @@ namespace Core.ViewModels
         /// The full period-filtered list from the repository; the text search only filters this
         /// list and never queries again.
         /// </summary>
-        private IList<RotinaModel> _rotinas;
+        private IList<RotinaModel> _rotinas = new List<RotinaModel>();
         private FiltroRotinaPeriodoDTO _filtroPeriodo;
 
 
@@ -256,6 +256,9 @@ namespace Core.ViewModels
 
         private IList<RotinaModel> CarregarRotinas()
         {
+            if (!_cdMatricula.HasValue)
+                return new List<RotinaModel>();
+
             return _rotina.CarregarRotinas(_cdMatricula.Value, _filtroPeriodo);
         }
 

@@ -31,7 +31,7 @@ namespace Core.ViewModels
         /// Full result of the last repository load; text searches filter this list and never
         /// reload, so it is the source that PopularTarefas copies into the bound collection.
         /// </summary>
-        private IList<TarefaModel> _tarefas;
+        private IList<TarefaModel> _tarefas = new List<TarefaModel>();
         private FiltroTarefaPeriodoDTO _filtroPeriodo;
 
         private ObservableCollection<TarefaModel> _tarefas2;
@@ -197,8 +197,8 @@ namespace Core.ViewModels
         {
             try
             {
-                // Must run first: CarregarTarefas reads _cdMatricula.Value, which throws if no
-                // enrollment was found.
+                // Must run first: CarregarTarefas reads _cdMatricula, and a missing enrollment
+                // throws here and skips the load.
                 AtribuirMatriculaUsuarioLogado();
                 CarregarEPopularTarefas();
                 AtualizarDescricaoFiltroPeriodo();
@@ -229,6 +229,9 @@ namespace Core.ViewModels
 
         private IList<TarefaModel> CarregarTarefas()
         {
+            if (!_cdMatricula.HasValue)
+                return new List<TarefaModel>();
+
             return _tarefa.CarregarTarefas(_cdMatricula.Value, _filtroPeriodo);
         }
 

@@ -676,9 +676,9 @@ namespace Core.ViewModels
                 await Task.Delay(1000);
 
                 var ultimoItem = Itens.LastOrDefault();
-                // An empty list has nothing to page after. This return still runs the finally
-                // block, which clears SnCarregandoMais.
-                if (ultimoItem == null) return;
+                // An empty list has nothing to page after, and a running sync reloads page one
+                // itself. This return still runs the finally block, which clears SnCarregandoMais.
+                if (ultimoItem == null || IsBusy) return;
 
                 IList<LinhaTempoModel> linhaTempoModel = null;
 

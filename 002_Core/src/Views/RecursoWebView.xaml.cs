@@ -23,9 +23,12 @@ namespace Core.Views
                 return base.OnBackButtonPressed();
 
             // PodeVoltarNavegacao is filled in by the WebView through a OneWayToSource binding in
-            // the XAML.
+            // the XAML. Going back in the web view consumes the press, so the page stays.
             if (vm.PodeVoltarNavegacao() && vm.VoltarNavegacaoCommand.CanExecute(null))
+            {
                 vm.VoltarNavegacaoCommand.Execute(null);
+                return true;
+            }
 
             return base.OnBackButtonPressed();
         }

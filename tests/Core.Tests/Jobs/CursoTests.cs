@@ -17,6 +17,8 @@ namespace Core.Tests.Jobs
 
             telefone.Tocar(cursos.SelecionaItemCommand, cursos.Cursos.Single(c => c.DsCurso == "Ensino Médio"));
             telefone.Tocar(cursos.SelecionaItemCommand, cursos.Cursos.Single(c => c.DsCurso == "Oficina de Teatro"));
+            // A link typed without its scheme ("www.…") is not an address the launcher can open.
+            telefone.Tocar(cursos.SelecionaItemCommand, cursos.Cursos.Single(c => c.DsCurso == "Robótica Educacional"));
 
             Assert.Equal(new[] { Servidor.Url + "/pagina/curso/12" }, telefone.LinksAbertos.Select(l => l.OriginalString));
             Assert.Equal("page: Cursos [CursoView]", telefone.Tela);

@@ -110,5 +110,40 @@ namespace Core.Tests.Jobs
             Assert.DoesNotContain(telefone.Downloads, d => d.LocalPath.EndsWith("lista-fracoes.pdf"));
             Assert.Empty(telefone.IntentsIniciados);
         }
+
+        [Fact]
+        public void MaterialSemDescricaoEComLinkIncompleto()
+        {
+            // Rafael's material has no description and its link lacks the scheme.
+            var telefone = Aplicativo.Logado("rafael", "rafael2024");
+            telefone.AbrirMenu("MENU-MATERIAL-APOIO");
+            var disciplinas = telefone.ViewModel<MaterialApoioViewModel>();
+            telefone.Tocar(disciplinas.ItemSelecionadoCommand, disciplinas.Disciplinas.Single());
+            var lista = telefone.ViewModel<MaterialApoioListaViewModel>();
+            telefone.NoPrincipal(() => lista.Filtro = "química");
+            telefone.Tocar(lista.FiltrarCommand);
+            Assert.Empty(lista.Materiais);
+
+            telefone.NoPrincipal(() => lista.Filtro = "");
+            telefone.Tocar(lista.FiltrarCommand);
+            telefone.Tocar(lista.ItemSelecionadoCommand, lista.Materiais.Single());
+            telefone.Tocar(telefone.ViewModel<MaterialApoioDetalheViewModel>().AbrirLinkMaterialCommand);
+            Assert.Equal("page: Roteiro do experimento [MaterialApoioDetalheView]", telefone.Tela);
+            Assert.Empty(telefone.LinksAbertos);
+        }
+
+        [Fact]
+        public void NotificacaoDaListaSemATurmaFiltraSemErro()
+        {
+            var telefone = Aplicativo.Logado();
+            telefone.EntregarPush(new System.Collections.Generic.Dictionary<string, string> { ["cd_pessoa"] = "1002", ["tela"] = "MATERIAL_APOIO_LISTA", ["titulo_tela"] = "Matemática", ["cd_disciplina"] = "41", ["cd_matricula"] = "301" }, "Material", "Novo material");
+            telefone.TocarNotificacao();
+            var lista = telefone.ViewModel<MaterialApoioListaViewModel>();
+
+            telefone.NoPrincipal(() => lista.Filtro = "frações");
+            telefone.Tocar(lista.FiltrarCommand);
+            Assert.Equal("page: Matemática [MaterialApoioListaView]", telefone.Tela);
+            Assert.Empty(lista.Materiais);
+        }
     }
 }

@@ -81,9 +81,35 @@ namespace Core.Tests.Jobs
             Assert.EndsWith("/pagina/terminal-acesso/1002", navegador.Url);
             Assert.False(pagina.SnVisualizarAvancarNavegacao);
 
+            // The phone's back key, which the activity hands to the main page, goes back in the
+            // web view and keeps the page.
+            var consumida = false;
+            telefone.NoPrincipal(() => consumida = Application.Current.MainPage.SendBackButtonPressed());
+            Assert.True(consumida);
+            Assert.Equal(inicio, navegador.Url);
+            Assert.Equal("Galeria de fotos", telefone.Titulo);
+
             telefone.Tocar(pagina.AtualizarNavegacaoCommand);
             Assert.Equal(1, navegador.Reloads);
             Assert.False(pagina.IsBusy);
+        }
+
+        [Fact]
+        public void PerfilDoProprioResponsavelCarregaOSeuLinkSemODependenteAnterior()
+        {
+            var telefone = Aplicativo.Logado();
+            AbrirMenu(telefone, "Galeria de fotos");
+            Carregada(telefone);
+
+            // Rafael, his own guardian, is added while Lucas's gallery is on screen; the page
+            // reloads for him.
+            telefone.AbrirPerfis();
+            telefone.Tocar(Aplicativo.MenuLateral.AdicionaPerfilCommand);
+            telefone.LoginManual("rafael", "rafael2024");
+            var pagina = Carregada(telefone);
+
+            Assert.False(pagina.SnErro);
+            Assert.Equal(Servidor.Url + "/pagina/galeria-foto/1010", pagina.Link);
         }
 
         [Fact]
@@ -139,6 +165,29 @@ namespace Core.Tests.Jobs
             pagina = Carregada(telefone);
             Assert.False(pagina.SnErro);
             Assert.EndsWith("/pagina/terminal-acesso/1002", Navegador(telefone).Url);
+        }
+
+        // The page's file input, waiting for the chosen files.
+        class CampoArquivo : Java.Lang.Object, Android.Webkit.IValueCallback
+        {
+            public List<Java.Lang.Object> Respostas { get; } = new List<Java.Lang.Object>();
+            public void OnReceiveValue(Java.Lang.Object value) => Respostas.Add(value);
+        }
+
+        [Fact]
+        public void SeletorDeArquivoCanceladoRespondeAPagina()
+        {
+            var telefone = Aplicativo.Logado();
+            AbrirMenu(telefone, "Galeria de fotos");
+            Carregada(telefone);
+            var navegador = Navegador(telefone);
+            var campo = new CampoArquivo();
+
+            telefone.NoPrincipal(() => navegador.ChromeClient.OnShowFileChooser(navegador, campo, new Android.Webkit.WebChromeClient.FileChooserParams()));
+            Assert.Equal(Android.Content.Intent.ActionChooser, telefone.IntentsIniciados.Single().Action);
+            telefone.NoPrincipal(() => telefone.Atividade.PerformActivityResult(DefaultWebViewRenderer.FileChooserRequestCode, Android.App.Result.Canceled, null));
+
+            Assert.Null(Assert.Single(campo.Respostas));
         }
     }
 }
