@@ -144,6 +144,7 @@ namespace Android.Database
         bool MoveToFirst();
         int GetColumnIndex(string columnName);
         int GetInt(int columnIndex);
+        long GetLong(int columnIndex);
         string GetString(int columnIndex);
         void Close();
     }
@@ -160,6 +161,7 @@ namespace Android.Database
         public int GetColumnIndex(string columnName) => Array.IndexOf(_colunas, columnName);
         object Valor(int i) => _pos >= 0 && _pos < _linhas.Count ? _linhas[_pos][i] : throw new CursorIndexOutOfBoundsException($"Index {_pos} requested, with a size of {_linhas.Count}");
         public int GetInt(int columnIndex) => Valor(columnIndex) is long l ? (int)l : 0;
+        public long GetLong(int columnIndex) => Valor(columnIndex) is long l ? l : 0;
         public string GetString(int columnIndex) => Valor(columnIndex)?.ToString();
         public void Close() { }
         public void Dispose() { }

@@ -87,8 +87,8 @@ namespace Core.Droid.Services
                             break;
                         }
 
-                        int sizeIndex = cursor.GetInt(cursor.GetColumnIndex(DownloadManager.ColumnTotalSizeBytes));
-                        int downloadedIndex = cursor.GetInt(cursor.GetColumnIndex(DownloadManager.ColumnBytesDownloadedSoFar));
+                        long sizeIndex = cursor.GetLong(cursor.GetColumnIndex(DownloadManager.ColumnTotalSizeBytes));
+                        long downloadedIndex = cursor.GetLong(cursor.GetColumnIndex(DownloadManager.ColumnBytesDownloadedSoFar));
 
                         // Total size is -1 until the server reports it; 0 is passed instead, and
                         // the percentage stays 0.

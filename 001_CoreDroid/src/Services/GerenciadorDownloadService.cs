@@ -82,8 +82,8 @@ namespace Core.Droid.Services
                             break;
                         }
 
-                        int sizeIndex = cursor.GetInt(cursor.GetColumnIndex(DownloadManager.ColumnTotalSizeBytes));
-                        int downloadedIndex = cursor.GetInt(cursor.GetColumnIndex(DownloadManager.ColumnBytesDownloadedSoFar));
+                        long sizeIndex = cursor.GetLong(cursor.GetColumnIndex(DownloadManager.ColumnTotalSizeBytes));
+                        long downloadedIndex = cursor.GetLong(cursor.GetColumnIndex(DownloadManager.ColumnBytesDownloadedSoFar));
 
                         // Unknown total (-1) becomes 0 before it reaches the progress delegate.
                         if (sizeIndex == -1)
