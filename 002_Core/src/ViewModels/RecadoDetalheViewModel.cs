@@ -541,7 +541,7 @@ namespace Core.ViewModels
 					CdGrupoOrigem = _cdGrupoOrigemResposta,
 					CdGrupoDestino = _cdGrupoDestinoResposta,
 					CdPessoa = recadoMensagemModel.CdPessoaOrigem,
-					DtRecado = recadoMensagemModel.DtRecado.ToString("yyyy-MM-dd HH:mm:ss"),
+					DtRecado = recadoMensagemModel.DtRecado.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture),
 					DsTitulo = recadoMensagemModel.MeRecado.Length > 50 ? recadoMensagemModel.MeRecado.Substring(0, 50) + ".." : recadoMensagemModel.MeRecado,
 					MeRecado = recadoMensagemModel.MeRecado,
 					SnSolicitaConfirmacao = false,
