@@ -11,6 +11,7 @@ using Core.Interfaces;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Core.DTOs.Api;
+using Core.Extensions;
 using System.Text;
 using Core.Helpers;
 
@@ -277,7 +278,7 @@ namespace Core.ViewModels
                         // shown to the user as is; an empty or non-JSON body gives the generic one.
                         if (ex is ApiException)
                         {
-                            var json = await ((ApiException)ex).GetContentAsAsync<RecebeRespostaErroDTOApi>().ContinueWith(t => t.IsFaulted ? null : t.Result);
+                            var json = await ((ApiException)ex).CarregarErroAsync();
                             await _message.Mensagem("Ops, algo está errado", json?.Mensagem ?? "Não foi possível realizar o login", "Ok, entendi");
                         }
                         else if (ex is WebException)
@@ -346,7 +347,7 @@ namespace Core.ViewModels
                 if (ex is ApiException)
                 {
                     // An empty or non-JSON error body gives the generic message.
-                    var json = await ((ApiException)ex).GetContentAsAsync<RecebeRespostaErroDTOApi>().ContinueWith(t => t.IsFaulted ? null : t.Result);
+                    var json = await ((ApiException)ex).CarregarErroAsync();
                     await _message.Mensagem("Ops, algo está errado", json?.Mensagem ?? "Não foi possível realizar o login", "Ok, entendi");
                 }
                 else if (ex is WebException)

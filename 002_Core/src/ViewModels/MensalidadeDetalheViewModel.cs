@@ -317,7 +317,7 @@ namespace Core.ViewModels
                 {
                     // Refit errors carry the API's error body; its Mensagem is shown to the user.
                     // An empty or non-JSON body gives the generic message.
-                    var mensagemErroApi = await ((Refit.ApiException)ex).GetContentAsAsync<RecebeRespostaErroDTOApi>().ContinueWith(t => t.IsFaulted ? null : t.Result);
+                    var mensagemErroApi = await ((Refit.ApiException)ex).CarregarErroAsync();
                     await _message.Mensagem("Ops, algo está errado", mensagemErroApi?.Mensagem ?? "Não foi possível carregar a linha digitável", "Ok, entendi");
                 }
                 else if (ex is WebException)

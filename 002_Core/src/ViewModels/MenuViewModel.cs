@@ -1,5 +1,6 @@
 using Core.DTOs;
 using Core.DTOs.Api;
+using Core.Extensions;
 using Core.Helpers;
 using Core.Interfaces;
 using Core.Models;
@@ -423,7 +424,7 @@ namespace Core.ViewModels
         {
             if (e is ApiException apiException)
             {
-                RecebeRespostaErroDTOApi errorContent = await apiException.GetContentAsAsync<RecebeRespostaErroDTOApi>().ContinueWith(t => t.IsFaulted ? null : t.Result);
+                RecebeRespostaErroDTOApi errorContent = await apiException.CarregarErroAsync();
                 return errorContent?.Mensagem;
             }
             else if (e is WebException)

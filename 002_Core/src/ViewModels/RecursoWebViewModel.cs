@@ -1,5 +1,6 @@
 using Core.DTOs;
 using Core.DTOs.Api;
+using Core.Extensions;
 using Core.Exceptions;
 using Core.Helpers;
 using Core.Interfaces;
@@ -234,7 +235,7 @@ namespace Core.ViewModels
             {
                 // Refit error bodies are read as RecebeRespostaErroDTOApi. An empty body, or one
                 // that fails to parse, gives null and so the generic text.
-                RecebeRespostaErroDTOApi recebePeriodoFiltradoDTOApi = await ((Refit.ApiException)e).GetContentAsAsync<RecebeRespostaErroDTOApi>().ContinueWith(t => t.IsFaulted ? null : t.Result);
+                RecebeRespostaErroDTOApi recebePeriodoFiltradoDTOApi = await ((Refit.ApiException)e).CarregarErroAsync();
                 return recebePeriodoFiltradoDTOApi?.Mensagem;
             }
 
