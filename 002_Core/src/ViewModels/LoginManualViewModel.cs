@@ -1,4 +1,5 @@
 using Core.DTOs.Api;
+using Core.Extensions;
 using Core.Helpers;
 using Cliente = Core.Helpers.Cliente;
 using Core.Interfaces;
@@ -222,9 +223,9 @@ namespace Core.ViewModels
 
                 if (exception is Refit.ApiException)
                 {
-                    // The error body is read as RecebeRespostaErroDTOApi. When it has no message,
-                    // a generic text is shown.
-                    var erro = await ((Refit.ApiException)exception).GetContentAsAsync<RecebeRespostaErroDTOApi>();
+                    // The error body is read as RecebeRespostaErroDTOApi. When it is empty, cannot
+                    // be read or has no message, a generic text is shown.
+                    var erro = await ((Refit.ApiException)exception).CarregarErroAsync();
                     await _message.Mensagem("Ops, algo está errado", erro?.Mensagem ?? "Não foi possível realizar o login", "Ok, entendi");
                     return;
                 }
