@@ -34,11 +34,11 @@ namespace Core.Droid.Renderers
 
             if (c.MoveToFirst())
             {
-                int columnIndex = c.GetInt(c.GetColumnIndex(DownloadManager.ColumnStatus));
+                int status = c.GetInt(c.GetColumnIndex(DownloadManager.ColumnStatus));
 
                 string uriString = c.GetString(c.GetColumnIndex(DownloadManager.ColumnLocalUri));
 
-                if (columnIndex == (int)DownloadStatus.Successful && uriString != null)
+                if (status == (int)DownloadStatus.Successful && uriString != null)
                 {
                     AbrirArquivo(context, Uri.Parse(uriString));
                 }

@@ -27,7 +27,7 @@ namespace Core.Droid.Services
                 // MimeTypeMap expects the extension without the dot, e.g. "aula.pdf" gives "pdf".
                 var extension = Path.GetExtension(nome).Replace(".", "");
 
-                var mimimeType = MimeTypeMap.Singleton.GetMimeTypeFromExtension(extension);
+                var mimeType = MimeTypeMap.Singleton.GetMimeTypeFromExtension(extension);
 
                 var file = new Java.IO.File(fileName);
                 var arquivoIntent = new Intent(Intent.ActionView);
@@ -36,7 +36,7 @@ namespace Core.Droid.Services
                 // "<package>.provider", otherwise GetUriForFile throws.
                 var uri = FileProvider.GetUriForFile(Application.Context, Application.Context.ApplicationContext.PackageName + ".provider", file);
 
-                arquivoIntent.SetDataAndType(uri, mimimeType);
+                arquivoIntent.SetDataAndType(uri, mimeType);
                 // NewTask is required because the activity is started from the application
                 // context, not from an activity.
                 arquivoIntent.SetFlags(ActivityFlags.GrantReadUriPermission | ActivityFlags.NewTask | ActivityFlags.NewDocument);

@@ -1,3 +1,4 @@
+using Core.Constants;
 using Core.Interfaces;
 
 namespace Core.Droid.Services
@@ -9,12 +10,12 @@ namespace Core.Droid.Services
     {
         public string GetUltimaVersao()
         {
-            return "ULTIMA_VERSAO_ANDROID";
+            return ParametroConstant.UltimaVersaoAndroid;
         }
 
         public string GetVersaoMinima()
         {
-            return "VERSAO_MINIMA_ANDROID";
+            return ParametroConstant.VersaoMinimaAndroid;
         }
     }
 }

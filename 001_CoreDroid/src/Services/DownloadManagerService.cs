@@ -87,13 +87,13 @@ namespace Core.Droid.Services
                             break;
                         }
 
-                        long sizeIndex = cursor.GetLong(cursor.GetColumnIndex(DownloadManager.ColumnTotalSizeBytes));
-                        long downloadedIndex = cursor.GetLong(cursor.GetColumnIndex(DownloadManager.ColumnBytesDownloadedSoFar));
+                        long totalBytes = cursor.GetLong(cursor.GetColumnIndex(DownloadManager.ColumnTotalSizeBytes));
+                        long downloadedBytes = cursor.GetLong(cursor.GetColumnIndex(DownloadManager.ColumnBytesDownloadedSoFar));
 
                         // Total size is -1 until the server reports it; 0 is passed instead, and
                         // the percentage stays 0.
-                        if (sizeIndex == -1)
-                            sizeIndex = 0;
+                        if (totalBytes == -1)
+                            totalBytes = 0;
 
                         // A failure ends polling like a success and also sends the final message,
                         // so subscribers stop waiting; the file is then missing.
@@ -108,11 +108,11 @@ namespace Core.Droid.Services
 
                             // Completion sends the final action instead of progress, so
                             // subscribers must listen for both names.
-                            this.AtualizaUI("DOWNLOAD_FINAL_MS_MATERIAL_APOIO", downloadId, downloadedIndex, sizeIndex);
+                            this.AtualizaUI("DOWNLOAD_FINAL_MS_MATERIAL_APOIO", downloadId, downloadedBytes, totalBytes);
                         }
                         else
                         {
-                            this.AtualizaUI("DOWNLOAD_PROGRESSO_MS_MATERIAL_APOIO", downloadId, downloadedIndex, sizeIndex);
+                            this.AtualizaUI("DOWNLOAD_PROGRESSO_MS_MATERIAL_APOIO", downloadId, downloadedBytes, totalBytes);
                         }
 
                         cursor.Close();

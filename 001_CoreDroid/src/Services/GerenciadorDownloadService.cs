@@ -82,12 +82,12 @@ namespace Core.Droid.Services
                             break;
                         }
 
-                        long sizeIndex = cursor.GetLong(cursor.GetColumnIndex(DownloadManager.ColumnTotalSizeBytes));
-                        long downloadedIndex = cursor.GetLong(cursor.GetColumnIndex(DownloadManager.ColumnBytesDownloadedSoFar));
+                        long totalBytes = cursor.GetLong(cursor.GetColumnIndex(DownloadManager.ColumnTotalSizeBytes));
+                        long downloadedBytes = cursor.GetLong(cursor.GetColumnIndex(DownloadManager.ColumnBytesDownloadedSoFar));
 
                         // Unknown total (-1) becomes 0 before it reaches the progress delegate.
-                        if (sizeIndex == -1)
-                            sizeIndex = 0;
+                        if (totalBytes == -1)
+                            totalBytes = 0;
 
                         // A failure ends polling like a success and also calls the finish delegate,
                         // so the caller stops waiting; the file is then missing.
@@ -104,7 +104,7 @@ namespace Core.Droid.Services
                         }
                         else
                         {
-                            this.NotificarProgressoDownload(downloadId, downloadedIndex, sizeIndex, atualizaProgressoDownloadDelegate);
+                            this.NotificarProgressoDownload(downloadId, downloadedBytes, totalBytes, atualizaProgressoDownloadDelegate);
                         }
 
                         cursor.Close();

@@ -19,9 +19,9 @@ namespace Core.Droid.Services
                 Firebase.Iid.IInstanceIdResult result = await Firebase.Iid.FirebaseInstanceId.Instance.GetInstanceId().AsAsync<Firebase.Iid.IInstanceIdResult>();
                 token = result.Token;
             }
-            catch (Exception e1)
+            catch (Exception ex)
             {
-                AnalyticsPlugin.Instance.TrackError(e1);
+                AnalyticsPlugin.Instance.TrackError(ex);
             }
 
             return token;
@@ -32,8 +32,7 @@ namespace Core.Droid.Services
         /// </summary>
         public async Task<bool> SolicitarPermissao()
         {
-            var permissao = await Task.FromResult(true);
-            return permissao;
+            return await Task.FromResult(true);
         }
     }
 }
