@@ -1,8 +1,5 @@
-using System.Runtime.CompilerServices;
-using Microsoft.CSharp.RuntimeBinder;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Xamarin.Forms.Internals;
 using FFImageLoading.Forms;
 using FFImageLoading.Transformations;
 using Core.Controls;
@@ -12,7 +9,7 @@ using Core.Effects;
 using Core.Converters;
 namespace Core.Views
 {
-    public partial class TimelineView : global::Core.Controls.RootContentPage
+    public partial class TimelineView : RootContentPage
     {
         /// <summary>
         /// InitializeComponent builds the layout declared in TimelineView.xaml; its bindings
