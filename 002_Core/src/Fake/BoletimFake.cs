@@ -57,29 +57,29 @@ namespace Core.Fake
             // throw.
             var fichaIndividualModel = _fichaIndividual.CarregarFichaPorTurmaDisciplinaPessoa(turmaEtapaModel, disciplinaModel, pessoaModel);
 
-            var contato = new BoletimListaGrupoDTO()
+            var medias = new BoletimListaGrupoDTO()
             {
                 TituloEsquerda = "Médias",
                 Template = TemplateBoletimGrupoEnum.NotaAuxiliar,
             };
 
             // The recovery average is fixed at 8.70 and does not come from the record.
-            contato.Add(new BoletimMediaDTO()
+            medias.Add(new BoletimMediaDTO()
             {
                 DsNome = "Recuperação",
                 VlMedia = 8.70
             });
-            contato.Add(new BoletimMediaDTO()
+            medias.Add(new BoletimMediaDTO()
             {
                 DsNome = "Sem ajuste",
                 VlMedia = fichaIndividualModel.VlNotaSa
             });
-            contato.Add(new BoletimMediaDTO()
+            medias.Add(new BoletimMediaDTO()
             {
                 DsNome = "Com ajuste",
                 VlMedia = fichaIndividualModel.VlAjuste
             });
-            contato.Add(new BoletimMediaDTO()
+            medias.Add(new BoletimMediaDTO()
             {
                 DsNome = "Professor",
                 VlMedia = fichaIndividualModel.VlNota
@@ -117,7 +117,7 @@ namespace Core.Fake
             // Tests are added before averages even though averages are built first, so the tests
             // group is shown on top.
             _notas.Add(provas);
-            _notas.Add(contato);
+            _notas.Add(medias);
             _notas.Add(parecer);
 
             return _notas;

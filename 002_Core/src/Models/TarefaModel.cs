@@ -108,26 +108,25 @@ namespace Core.Models
             set { if (IsManaged) SetDateTimeOffsetValue(nameof(DtPrazoEntrega), value); else { _dtPrazoEntrega = value; RaisePropertyChanged(nameof(DtPrazoEntrega)); } }
         }
         /// <summary>
-        /// The field is _dtCriacao but the column is DtRecebido; code and queries must use
-        /// DtRecebido. A value left unset is default(DateTimeOffset).
+        /// A value left unset is default(DateTimeOffset).
         /// </summary>
-        private DateTimeOffset _dtCriacao;
+        private DateTimeOffset _dtRecebido;
         public DateTimeOffset DtRecebido
         {
-            get { return IsManaged ? GetDateTimeOffsetValue(nameof(DtRecebido)) : _dtCriacao; }
-            set { if (IsManaged) SetDateTimeOffsetValue(nameof(DtRecebido), value); else { _dtCriacao = value; RaisePropertyChanged(nameof(DtRecebido)); } }
+            get { return IsManaged ? GetDateTimeOffsetValue(nameof(DtRecebido)) : _dtRecebido; }
+            set { if (IsManaged) SetDateTimeOffsetValue(nameof(DtRecebido), value); else { _dtRecebido = value; RaisePropertyChanged(nameof(DtRecebido)); } }
         }
 
         /// <summary>
-        /// The field is _dtUltimaAlteracao but the column is DtLido; null is a valid stored value.
+        /// Null is a valid stored value.
         /// Keeping the names DtRecebido, DtLido and SnLido the same as in RotinaModel lets both
         /// types be read the same way by name.
         /// </summary>
-        private DateTimeOffset? _dtUltimaAlteracao;
+        private DateTimeOffset? _dtLido;
         public DateTimeOffset? DtLido
         {
-            get { return IsManaged ? GetNullableDateTimeOffsetValue(nameof(DtLido)) : _dtUltimaAlteracao; }
-            set { if (IsManaged) SetNullableDateTimeOffsetValue(nameof(DtLido), value); else { _dtUltimaAlteracao = value; RaisePropertyChanged(nameof(DtLido)); } }
+            get { return IsManaged ? GetNullableDateTimeOffsetValue(nameof(DtLido)) : _dtLido; }
+            set { if (IsManaged) SetNullableDateTimeOffsetValue(nameof(DtLido), value); else { _dtLido = value; RaisePropertyChanged(nameof(DtLido)); } }
         }
         /// <summary>
         /// Stored on its own; setting DtLido does not change this flag, so callers that mark an

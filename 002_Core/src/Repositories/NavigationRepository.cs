@@ -103,11 +103,11 @@ namespace Core.Repositories
         public async Task PopModalAsync()
         {
             var masterDetailPage = Application.Current.MainPage as MasterDetailPage;
-            var navigationPage = masterDetailPage?.Detail?.Navigation;
-            if (navigationPage != null)
+            var navigation = masterDetailPage?.Detail?.Navigation;
+            if (navigation != null)
             {
                 // Pops from the top modal page, so this does nothing when no modal is open.
-                var page = navigationPage.ModalStack.LastOrDefault();
+                var page = navigation.ModalStack.LastOrDefault();
                 if (page != null)
                 {
                     await page.Navigation.PopModalAsync();
@@ -319,10 +319,9 @@ namespace Core.Repositories
             try
             {
                 var masterDetailPage = Application.Current.MainPage as MasterDetailPage;
-                var navigationPage =
+                var firstPage =
                     masterDetailPage.Detail.Navigation.NavigationStack.FirstOrDefault();
-                var viewModel = (BaseViewModel)navigationPage?.BindingContext;
-                return viewModel;
+                return (BaseViewModel)firstPage?.BindingContext;
             }
             catch(Exception ex)
             {
@@ -367,8 +366,8 @@ namespace Core.Repositories
                 if (masterDetail == null) { return page; }
 
                 var detailPage = masterDetail.Detail;
-                var navigationPage = detailPage?.Navigation;
-                IReadOnlyList<Page> stack = navigationPage?.NavigationStack;
+                var navigation = detailPage?.Navigation;
+                IReadOnlyList<Page> stack = navigation?.NavigationStack;
                 // Last throws on an empty stack; the catch then returns null.
                 page = stack?.Last();
             }
@@ -390,8 +389,8 @@ namespace Core.Repositories
                 if (masterDetail == null) { return viewModel; }
 
                 var detailPage = masterDetail.Detail;
-                var navigationPage = detailPage?.Navigation;
-                IReadOnlyList<Page> stack = navigationPage?.NavigationStack;
+                var navigation = detailPage?.Navigation;
+                IReadOnlyList<Page> stack = navigation?.NavigationStack;
                 var page = stack?.Last();
                 if(page == null) { return viewModel; }
 
@@ -416,9 +415,9 @@ namespace Core.Repositories
             Page page = null;
             try
             {
-                var namePage = ResolvePageType<TViewModel>();
-                if (namePage == null) { return page; }
-                page = Activator.CreateInstance(namePage) as Page;
+                var pageType = ResolvePageType<TViewModel>();
+                if (pageType == null) { return page; }
+                page = Activator.CreateInstance(pageType) as Page;
                 if (page == null) { return page; }
 
                 BaseViewModel viewModel = null;

@@ -362,8 +362,6 @@ namespace Core.Services
         {
             try
             {
-                DateTimeOffset? dtServidor = null;
-
                 var resultadoApi = await RefitPlugin.Instance.ResolveApi<IRoboApi>(_url).CarregarDataHoraServidor();
                 if (!resultadoApi.Sucesso)
                 {
@@ -372,9 +370,7 @@ namespace Core.Services
                     throw new Exception();
                 }
 
-                dtServidor = resultadoApi.DtServidor;
-
-                return dtServidor;
+                return resultadoApi.DtServidor;
             }
             catch (Exception ex)
             {

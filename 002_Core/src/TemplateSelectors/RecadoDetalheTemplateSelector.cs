@@ -20,20 +20,20 @@ namespace Core.TemplateSelectors
         protected override DataTemplate OnSelectTemplate(object item, BindableObject container)
         {
             // Items that are not message models, and null, get no cell layout.
-            var view = item as RecadoMensagemModel;
-            if (view == null)
+            var mensagem = item as RecadoMensagemModel;
+            if (mensagem == null)
             {
                 return null;
             }
 
-            // NrTipo 1 is checked first, so such a message uses the sent layout even when it asks
+            // A reply (NrTipo 1) is checked first, so such a message uses the sent layout even when it asks
             // for confirmation.
-            if (view.NrTipo == 1)
+            if (mensagem.NrTipo == (int)RecadoEnum.Tipo.Resposta)
             {
                 return _enviado;
             }
 
-            if (view.SnSolicitaConfirmacao)
+            if (mensagem.SnSolicitaConfirmacao)
             {
                 return _recebidoConfirmacao;
             }

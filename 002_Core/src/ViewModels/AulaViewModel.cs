@@ -179,8 +179,8 @@ namespace Core.ViewModels
         {
             // Nothing loads until at least one sync has happened; the busy indicator that
             // AguardarCarregamento set is cleared either way.
-            var etapaAtualizacao = _configuracaoModel?.DtUltimaSincronizacao;
-            if (etapaAtualizacao == null)
+            var dtUltimaSincronizacao = _configuracaoModel?.DtUltimaSincronizacao;
+            if (dtUltimaSincronizacao == null)
             {
                 IsBusy = false;
                 return;
@@ -191,7 +191,7 @@ namespace Core.ViewModels
                 Disciplinas.Clear();
             }
             
-            var disciplinas = _disciplinaAula.CarregarDisciplinas(_configuracaoModel.ObjPerfilSelecionado.ObjMatriculaSelecionada.CdMatricula, etapaModel.NrEtapa, _configuracaoModel.ObjPerfilSelecionado.ObjMatriculaSelecionada.ObjTurma.CdTurma, etapaAtualizacao.Value);
+            var disciplinas = _disciplinaAula.CarregarDisciplinas(_configuracaoModel.ObjPerfilSelecionado.ObjMatriculaSelecionada.CdMatricula, etapaModel.NrEtapa, _configuracaoModel.ObjPerfilSelecionado.ObjMatriculaSelecionada.ObjTurma.CdTurma, dtUltimaSincronizacao.Value);
             // A new collection replaces the cleared one, so the clear above only matters for
             // bindings that still hold the old instance.
             Disciplinas = new ObservableCollection<DisciplinaAulaDTO>(disciplinas);
@@ -228,8 +228,8 @@ namespace Core.ViewModels
         {
             if (IdDisciplinaAtualizar != null && IdTurmaEtapaAtualizar != null)
             {
-                var etapaAtualizacao = _configuracaoModel?.DtUltimaSincronizacao;
-                if (etapaAtualizacao == null)
+                var dtUltimaSincronizacao = _configuracaoModel?.DtUltimaSincronizacao;
+                if (dtUltimaSincronizacao == null)
                 {
                     return;
                 }
@@ -239,7 +239,7 @@ namespace Core.ViewModels
                     return;
                 }
                 
-                var disciplina = _disciplinaAula.CarregarDisciplinaPorId(_configuracaoModel.ObjPerfilSelecionado.ObjMatriculaSelecionada.CdMatricula, IdTurmaEtapaAtualizar.Value, IdDisciplinaAtualizar.Value, etapaAtualizacao.Value);
+                var disciplina = _disciplinaAula.CarregarDisciplinaPorId(_configuracaoModel.ObjPerfilSelecionado.ObjMatriculaSelecionada.CdMatricula, IdTurmaEtapaAtualizar.Value, IdDisciplinaAtualizar.Value, dtUltimaSincronizacao.Value);
                 if (disciplina == null)
                 {
                     return;

@@ -84,8 +84,8 @@ namespace Core.ViewModels
             // picked up on Reload.
             _configuracaoModel = _configuracao.Carregar();
             var pessoa = _configuracaoModel.ObjPerfilSelecionado.ObjPessoa;
-            var json = _avaliacaoInstitucional.CarregarDados(pessoa);
-            foreach (var item in json)
+            var avaliacoesPessoa = _avaliacaoInstitucional.CarregarDados(pessoa);
+            foreach (var item in avaliacoesPessoa)
             {
                 Avaliacoes.Add(item);
             }

@@ -16,12 +16,12 @@ namespace Core.ViewModels
         private readonly IProvaRepository _prova;
         private readonly IConfiguracaoRepository _configuracao;
 
-        private ProvaDTO _prop;
+        private ProvaDTO _provaDTO;
 
         public ProvaDTO Prova
         {
-            get => _prop;
-            private set { if (Equals(_prop, value)) { return; } _prop = value; OnPropertyChanged(Helpers.MemberName.Of(() => Prova)); }
+            get => _provaDTO;
+            private set { if (Equals(_provaDTO, value)) { return; } _provaDTO = value; OnPropertyChanged(Helpers.MemberName.Of(() => Prova)); }
         }
 
         public BoletimDetalheViewModel(IProvaRepository prova, IConfiguracaoRepository configuracao)

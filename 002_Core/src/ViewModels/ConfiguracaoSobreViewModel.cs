@@ -141,16 +141,16 @@ namespace Core.ViewModels
 		/// </summary>
 		private void VerificarVersaoApp()
 		{
-			VersaoAppEnum nvd = _parametroApp.VerificarVersaoApp();
-			if (nvd == VersaoAppEnum.Atualizado)
+			VersaoAppEnum versaoApp = _parametroApp.VerificarVersaoApp();
+			if (versaoApp == VersaoAppEnum.Atualizado)
 			{
 				DescricaoVersao = string.Empty;
 				return;
 			}
 			SnNovaVersao = true;
-			if (nvd == VersaoAppEnum.NovaVersaoDisponivel)
+			if (versaoApp == VersaoAppEnum.NovaVersaoDisponivel)
 				DescricaoVersao = "Uma nova versão do app está disponível. Baixe agora!";
-			if (nvd == VersaoAppEnum.VersaoObsoleta)
+			if (versaoApp == VersaoAppEnum.VersaoObsoleta)
 				DescricaoVersao = "A versão do seu app é muito antiga e isso pode causar alguns problemas. Baixe já a nova versão!";
 		}
 

@@ -72,18 +72,18 @@ namespace Core.ViewModels
 			if (configuracao == null)
 				return;
 
-			System.Collections.Generic.IList<CursoModel> toDos = null;
+			System.Collections.Generic.IList<CursoModel> cursos = null;
 
 			// Visitors see all courses; with a profile, only those of the client of its person.
 			if (configuracao.ObjPerfilSelecionado == null)
-				toDos = _curso.CarregarCursos();
+				cursos = _curso.CarregarCursos();
 			else
-				toDos = _curso.CarregarCursosCliente(_configuracao.Carregar().ObjPerfilSelecionado.ObjPessoa.ObjCliente);
+				cursos = _curso.CarregarCursosCliente(_configuracao.Carregar().ObjPerfilSelecionado.ObjPessoa.ObjCliente);
 
-			if (toDos == null)
+			if (cursos == null)
 				return;
 
-			foreach (CursoModel curso in toDos)
+			foreach (CursoModel curso in cursos)
 				Cursos.Add(curso);
 		}
 

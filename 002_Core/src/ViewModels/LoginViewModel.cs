@@ -49,44 +49,44 @@ namespace Core.ViewModels
             }
         }
 
-        private bool sNnavegarSemLogin;
+        private bool snNavegarSemLogin;
         public bool SnNavegarSemLogin
         {
-            get => sNnavegarSemLogin;
+            get => snNavegarSemLogin;
             set
             {
-                if (sNnavegarSemLogin == value)
+                if (snNavegarSemLogin == value)
                     return;
 
-                sNnavegarSemLogin = value;
+                snNavegarSemLogin = value;
                 RaisePropertyChanged(() => SnNavegarSemLogin);
             }
         }
 
-        private bool sNmostrarNomeAppLogin;
+        private bool snMostrarNomeAppLogin;
         public bool SnMostrarNomeAppLogin
         {
-            get => sNmostrarNomeAppLogin;
+            get => snMostrarNomeAppLogin;
             set
             {
-                if (sNmostrarNomeAppLogin == value)
+                if (snMostrarNomeAppLogin == value)
                     return;
 
-                sNmostrarNomeAppLogin = value;
+                snMostrarNomeAppLogin = value;
                 RaisePropertyChanged(() => SnMostrarNomeAppLogin);
             }
         }
 
-        private bool sNmostrarSloganLogin;
+        private bool snMostrarSloganLogin;
         public bool SnMostrarSloganLogin
         {
-            get => sNmostrarSloganLogin;
+            get => snMostrarSloganLogin;
             set
             {
-                if (sNmostrarSloganLogin == value)
+                if (snMostrarSloganLogin == value)
                     return;
 
-                sNmostrarSloganLogin = value;
+                snMostrarSloganLogin = value;
                 RaisePropertyChanged(() => SnMostrarSloganLogin);
             }
         }
@@ -278,8 +278,8 @@ namespace Core.ViewModels
                         // shown to the user as is; an empty or non-JSON body gives the generic one.
                         if (ex is ApiException)
                         {
-                            var json = await ((ApiException)ex).CarregarErroAsync();
-                            await _message.Mensagem("Ops, algo está errado", json?.Mensagem ?? "Não foi possível realizar o login", "Ok, entendi");
+                            var erro = await ((ApiException)ex).CarregarErroAsync();
+                            await _message.Mensagem("Ops, algo está errado", erro?.Mensagem ?? "Não foi possível realizar o login", "Ok, entendi");
                         }
                         else if (ex is WebException)
                         {
@@ -347,8 +347,8 @@ namespace Core.ViewModels
                 if (ex is ApiException)
                 {
                     // An empty or non-JSON error body gives the generic message.
-                    var json = await ((ApiException)ex).CarregarErroAsync();
-                    await _message.Mensagem("Ops, algo está errado", json?.Mensagem ?? "Não foi possível realizar o login", "Ok, entendi");
+                    var erro = await ((ApiException)ex).CarregarErroAsync();
+                    await _message.Mensagem("Ops, algo está errado", erro?.Mensagem ?? "Não foi possível realizar o login", "Ok, entendi");
                 }
                 else if (ex is WebException)
                 {

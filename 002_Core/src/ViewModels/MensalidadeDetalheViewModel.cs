@@ -349,15 +349,15 @@ namespace Core.ViewModels
 
                 // The body is parsed by hand instead of as a typed result, so a failure body can
                 // be logged with status and raw content.
-                var instrucoesArquivo = JsonConvert.DeserializeObject<RecebeInstrucaoMensalidadeDTOApi>(content);
+                var instrucaoMensalidade = JsonConvert.DeserializeObject<RecebeInstrucaoMensalidadeDTOApi>(content);
 
                 // Null covers an empty or "null" body; both it and Sucesso false become an
                 // exception with status and content for analytics.
-                if (instrucoesArquivo is null || instrucoesArquivo?.Sucesso == false)
+                if (instrucaoMensalidade is null || instrucaoMensalidade?.Sucesso == false)
                     throw new Exception($"Status: \"{httpResponse?.StatusCode}\" - Mensagem: \"{content}\"");
 
-                Mensalidade.DsInstrucao = instrucoesArquivo.DsInstrucao;
-                _mensalidade.SalvarInstrucao(_cdMensalidade, instrucoesArquivo.DsInstrucao);
+                Mensalidade.DsInstrucao = instrucaoMensalidade.DsInstrucao;
+                _mensalidade.SalvarInstrucao(_cdMensalidade, instrucaoMensalidade.DsInstrucao);
             }
             catch (Exception ex)
             {

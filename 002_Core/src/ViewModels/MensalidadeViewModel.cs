@@ -55,7 +55,7 @@ namespace Core.ViewModels
             _configuracao = configuracao;
 
             // Bound to a list item, so the parameter is the tapped MensalidadeDTO.
-            SelecionaItemCommand = new Command<MensalidadeDTO>(async aulaModel => await SelecionaItem(aulaModel));
+            SelecionaItemCommand = new Command<MensalidadeDTO>(async mensalidadeDTO => await SelecionaItem(mensalidadeDTO));
             Mensalidades = new ObservableCollection<GrupoMensalidadeDTO>();
         }
 

@@ -122,8 +122,8 @@ namespace Core.ViewModels
 
                 if (codigoClienteUnico.HasValue)
                 {
-                    ClienteModel clienteMask = this._cliente.CarregarPorId(codigoClienteUnico.Value);
-                    NomeInstituicao = clienteMask.DsCliente;
+                    ClienteModel clienteModel = this._cliente.CarregarPorId(codigoClienteUnico.Value);
+                    NomeInstituicao = clienteModel.DsCliente;
                 }
 
                 NomeAluno = "Visitante";
@@ -343,11 +343,10 @@ namespace Core.ViewModels
                 // custom-menu code. Other links are fetched and handed to the system launcher.
                 if (item.SnAbrirLinkDentroApp)
                 {
-                    bool animate = true;
                     Dictionary<string, string> parameters = new Dictionary<string, string>();
                     parameters.Add("cd_menu_customizado", item.CdAppPerfilMenuCustomizado.ToString());
                     parameters.Add("tela", "MENU_CUSTOMIZADO");
-                    await this._navigation.ChangeDetail<MenuCustomizadoViewModel>(item.DsMenu, parameters, animate);
+                    await this._navigation.ChangeDetail<MenuCustomizadoViewModel>(item.DsMenu, parameters, true);
                 }
                 else
                 {

@@ -408,7 +408,7 @@ namespace Core.ViewModels
 
 			// When the last message has NrTipo 2, origin and destination are swapped for the
 			// reply.
-			if (ultimaMensagem != null && ultimaMensagem.NrTipo == 2)
+			if (ultimaMensagem != null && ultimaMensagem.NrTipo == (int)RecadoEnum.Tipo.Visualizacao)
 			{
 				_cdGrupoOrigemResposta = _recadoChatModel.ObjRecadoOrigemDestino.CdGrupoDestino;
 				_cdGrupoDestinoResposta = _recadoChatModel.ObjRecadoOrigemDestino.CdGrupoOrigem;

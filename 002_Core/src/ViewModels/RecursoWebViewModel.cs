@@ -235,8 +235,8 @@ namespace Core.ViewModels
             {
                 // Refit error bodies are read as RecebeRespostaErroDTOApi. An empty body, or one
                 // that fails to parse, gives null and so the generic text.
-                RecebeRespostaErroDTOApi recebePeriodoFiltradoDTOApi = await ((Refit.ApiException)e).CarregarErroAsync();
-                return recebePeriodoFiltradoDTOApi?.Mensagem;
+                RecebeRespostaErroDTOApi mensagemErroApi = await ((Refit.ApiException)e).CarregarErroAsync();
+                return mensagemErroApi?.Mensagem;
             }
 
             if (e is WebException)

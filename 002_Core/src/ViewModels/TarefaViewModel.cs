@@ -34,7 +34,7 @@ namespace Core.ViewModels
         private IList<TarefaModel> _tarefas = new List<TarefaModel>();
         private FiltroTarefaPeriodoDTO _filtroPeriodo;
 
-        private ObservableCollection<TarefaModel> _tarefas2;
+        private ObservableCollection<TarefaModel> _tarefasExibidas;
         private string _textoBusca;
         private string _descricaoFiltroPeriodo;
         private Command _navegarParaDetalhesCommand;
@@ -43,12 +43,12 @@ namespace Core.ViewModels
 
         public ObservableCollection<TarefaModel> Tarefas
         {
-            get => _tarefas2;
+            get => _tarefasExibidas;
             private set
             {
                 if (Equals(Tarefas, value)) return;
 
-                _tarefas2 = value;
+                _tarefasExibidas = value;
                 OnPropertyChanged();
             }
         }
@@ -212,9 +212,9 @@ namespace Core.ViewModels
 
         private void AtribuirMatriculaUsuarioLogado()
         {
-            var usuario = _configuracao.Carregar();
+            var configuracao = _configuracao.Carregar();
 
-            _cdMatricula = usuario?.ObjPerfilSelecionado?.ObjMatriculaSelecionada?.CdMatricula;
+            _cdMatricula = configuracao?.ObjPerfilSelecionado?.ObjMatriculaSelecionada?.CdMatricula;
 
             // Raises a MobileException so the catch below shows its message to the user.
             if (_cdMatricula.HasValue == false)

@@ -106,19 +106,19 @@ namespace Core.Services.Databases
         public void MarcarLido(int id)
         {
             Realm realm = RealmPlugin.Instance.GetRealm();
-            AulaAlunoModel mensagemModel = realm.Find<AulaAlunoModel>(id);
-            if (mensagemModel == null)
+            AulaAlunoModel aulaAlunoModel = realm.Find<AulaAlunoModel>(id);
+            if (aulaAlunoModel == null)
                 return;
 
             realm.Write(() =>
             {
                 // One timestamp is shared so the lesson and control record carry equal read times.
                 DateTimeOffset now = DateTimeOffset.Now;
-                mensagemModel.SnLido = true;
-                mensagemModel.DtLido = now;
+                aulaAlunoModel.SnLido = true;
+                aulaAlunoModel.DtLido = now;
                 // Update false: the object is already managed, so this add does not overwrite by
                 // primary key.
-                realm.Add(mensagemModel, false);
+                realm.Add(aulaAlunoModel, false);
 
                 var configuracaoModel = _configuracao.Carregar();
                 // With no selected profile, the lesson stays marked read but no control record is

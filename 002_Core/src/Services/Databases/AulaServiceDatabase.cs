@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Core.DTOs.Api;
+using Core.DTOs.Api.EnfileiradorRequest;
 using Core.Interfaces;
 using Core.Models;
 using Core.Plugins;
@@ -109,7 +110,7 @@ namespace Core.Services.Databases
                     CdCliente = aula.CdCliente,
                     DtLido = dt,
                     DtControle = dt,
-                    CdStatusSincronizacao = 1
+                    CdStatusSincronizacao = (int)ControleConteudoEnum.StatusSincronizacao.AguardandoEnvio
                 };
                 // Each call creates a new control record with a fresh Guid, so marking the same
                 // lesson read twice queues two records.
@@ -121,14 +122,14 @@ namespace Core.Services.Databases
                     controleConteudoModel = new ControleConteudoModel
                     {
                         Id = Guid.NewGuid().ToString(),
-                        CdChave = 4,
+                        CdChave = (int)ControleConteudoCdChaveEnum.AULA_ALUNO,
                         CdConteudo = aula.CdAulaAluno.Value,
                         CdResponsavel = aula.CdResponsavel,
                         CdAluno = aula.CdPessoa,
                         CdCliente = aula.CdCliente,
                         DtLido = dt,
                         DtControle = dt,
-                        CdStatusSincronizacao = 1
+                        CdStatusSincronizacao = (int)ControleConteudoEnum.StatusSincronizacao.AguardandoEnvio
                     };
                     temp.Add(controleConteudoModel);
                 }
@@ -199,7 +200,7 @@ namespace Core.Services.Databases
                             CdCliente = aula.CdCliente,
                             DtRecebido = dt,
                             DtControle = dt,
-                            CdStatusSincronizacao = 1
+                            CdStatusSincronizacao = (int)ControleConteudoEnum.StatusSincronizacao.AguardandoEnvio
                         };
                         tempRealm.Add(controleConteudoModel);
 
@@ -209,14 +210,14 @@ namespace Core.Services.Databases
                             controleConteudoModel = new ControleConteudoModel
                             {
                                 Id = Guid.NewGuid().ToString(),
-                                CdChave = 4,
+                                CdChave = (int)ControleConteudoCdChaveEnum.AULA_ALUNO,
                                 CdConteudo = aula.CdAulaAluno.Value,
                                 CdResponsavel = aula.CdResponsavel,
                                 CdAluno = aula.CdPessoa,
                                 CdCliente = aula.CdCliente,
                                 DtRecebido = dt,
                                 DtControle = dt,
-                                CdStatusSincronizacao = 1
+                                CdStatusSincronizacao = (int)ControleConteudoEnum.StatusSincronizacao.AguardandoEnvio
                             };
                             tempRealm.Add(controleConteudoModel);
                         }

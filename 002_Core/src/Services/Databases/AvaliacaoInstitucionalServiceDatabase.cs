@@ -110,7 +110,7 @@ namespace Core.Services.Databases
                     CdCliente = configuracaoModel.ObjPerfilSelecionado.ObjPessoa.ObjCliente.CdCliente,
                     DtLido = dt,
                     DtControle = dt,
-                    CdStatusSincronizacao = 1
+                    CdStatusSincronizacao = (int)ControleConteudoEnum.StatusSincronizacao.AguardandoEnvio
                 };
                 temp.Add(controleConteudoModel);
             });
@@ -187,7 +187,7 @@ namespace Core.Services.Databases
                                     CdCliente = avaliacaoInstitucionalModel.ObjPessoa.ObjCliente.CdCliente,
                                     DtRecebido = dt,
                                     DtControle = dt,
-                                    CdStatusSincronizacao = 1
+                                    CdStatusSincronizacao = (int)ControleConteudoEnum.StatusSincronizacao.AguardandoEnvio
                                 };
                                 tempRealm.Add(controleConteudoModel);
                             }

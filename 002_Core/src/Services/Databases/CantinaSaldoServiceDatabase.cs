@@ -21,16 +21,16 @@ namespace Core.Services.Databases
         /// </summary>
         public string CarregarSaldo(int cdPessoa)
         {
-            var cantinaServiceModel = RealmPlugin.Instance.GetRealm()
+            var cantinaSaldoModel = RealmPlugin.Instance.GetRealm()
                                                           .All<CantinaSaldoModel>()
                                                           .Where(cs => cs.CdPessoa == cdPessoa)
                                                           .Where(cs => cs.SnAtivo == true)
                                                           .FirstOrDefault();
-            if (cantinaServiceModel == null) 
+            if (cantinaSaldoModel == null) 
             {
                 return null;
             }
-            return cantinaServiceModel.DsSaldo;
+            return cantinaSaldoModel.DsSaldo;
         }
 
         /// <summary>

@@ -24,7 +24,7 @@ namespace Core.Services.Databases
 
             var controleConteudosParaSincronizar = RealmPlugin.Instance.GetRealm()
                 .All<ControleConteudoModel>()
-                .Where(cc => cc.CdStatusSincronizacao == 1)
+                .Where(cc => cc.CdStatusSincronizacao == (int)ControleConteudoEnum.StatusSincronizacao.AguardandoEnvio)
                 .OrderBy(cc => cc.DtControle)
                 .ToList();
 

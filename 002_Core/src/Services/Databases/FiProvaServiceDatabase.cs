@@ -76,7 +76,7 @@ namespace Core.Services.Databases
                         CdCliente = configuracao.ObjPerfilSelecionado.ObjPessoa.ObjCliente.CdCliente,
                         DtLido = agora,
                         DtControle = agora,
-                        CdStatusSincronizacao = 1
+                        CdStatusSincronizacao = (int)ControleConteudoEnum.StatusSincronizacao.AguardandoEnvio
                     };
                     realm.Add(controleConteudoModel, update: false);
                 }
@@ -129,7 +129,7 @@ namespace Core.Services.Databases
                             CdCliente = model.ObjPessoa.ObjCliente.CdCliente,
                             DtRecebido = agora,
                             DtControle = agora,
-                            CdStatusSincronizacao = 1
+                            CdStatusSincronizacao = (int)ControleConteudoEnum.StatusSincronizacao.AguardandoEnvio
                         };
                         tempRealm.Add(controleConteudoModel, update: false);
                     }

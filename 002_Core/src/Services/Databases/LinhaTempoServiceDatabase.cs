@@ -155,7 +155,7 @@ namespace Core.Services.Databases
                 DtRecebido = dtRecebido,
                 DtLido = dtLido,
                 DtControle = dtRecebido ?? dtLido.Value,
-                CdStatusSincronizacao = 1
+                CdStatusSincronizacao = (int)ControleConteudoEnum.StatusSincronizacao.AguardandoEnvio
             };
         }
     }

@@ -174,7 +174,7 @@ namespace Core.Services.Databases
                 DtRecebido = dtRecebido,
                 DtLido = dtLido,
                 DtControle = dtRecebido ?? dtLido.Value,
-                CdStatusSincronizacao = 1
+                CdStatusSincronizacao = (int)ControleConteudoEnum.StatusSincronizacao.AguardandoEnvio
             };
         }
     }

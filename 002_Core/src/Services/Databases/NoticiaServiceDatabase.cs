@@ -102,7 +102,7 @@ namespace Core.Services.Databases
                     CdCliente = configuracaoModel.ObjPerfilSelecionado.ObjPessoa.ObjCliente.CdCliente,
                     DtLido = dateTime,
                     DtControle = dateTime,
-                    CdStatusSincronizacao = 1
+                    CdStatusSincronizacao = (int)ControleConteudoEnum.StatusSincronizacao.AguardandoEnvio
                 };
 
                 tempRealm.Add(controleConteudo, update: false);
@@ -136,58 +136,58 @@ namespace Core.Services.Databases
                         noticiaModel = noticiaModel.Where(n => n.ObjPessoa == pessoaModel);
                     }
 
-                    var noticiaModelRealmd = noticiaModel.FirstOrDefault();
+                    var noticiaModelRealm = noticiaModel.FirstOrDefault();
 
-                    if (noticiaModelRealmd == null)
+                    if (noticiaModelRealm == null)
                     {
-                        noticiaModelRealmd = new NoticiaModel();
-                        noticiaModelRealmd.CdNoticia = noticia.CdNoticia;
-                        noticiaModelRealmd.ObjPessoa = pessoaModel;
+                        noticiaModelRealm = new NoticiaModel();
+                        noticiaModelRealm.CdNoticia = noticia.CdNoticia;
+                        noticiaModelRealm.ObjPessoa = pessoaModel;
                     }
 
-                    noticiaModelRealmd.ObjCliente = tempRealm.Find<ClienteModel>(noticia.CdCliente);
-                    noticiaModelRealmd.DsTitulo = noticia.DsTitulo;
-                    noticiaModelRealmd.DtNoticia = noticia.DtNoticia;
-                    noticiaModelRealmd.DsLinkImagem = noticia.DsLinkImagem;
-                    noticiaModelRealmd.MeDescricao = noticia.MeDescricao;
-                    noticiaModelRealmd.SnAtivo = noticia.SnAtivo;
+                    noticiaModelRealm.ObjCliente = tempRealm.Find<ClienteModel>(noticia.CdCliente);
+                    noticiaModelRealm.DsTitulo = noticia.DsTitulo;
+                    noticiaModelRealm.DtNoticia = noticia.DtNoticia;
+                    noticiaModelRealm.DsLinkImagem = noticia.DsLinkImagem;
+                    noticiaModelRealm.MeDescricao = noticia.MeDescricao;
+                    noticiaModelRealm.SnAtivo = noticia.SnAtivo;
 
                     // General news with no person is saved without any received or read tracking.
-                    if (noticiaModelRealmd.ObjPessoa == null)
+                    if (noticiaModelRealm.ObjPessoa == null)
                     {
-                        tempRealm.Add(noticiaModelRealmd, update: false);
+                        tempRealm.Add(noticiaModelRealm, update: false);
                     }
                     else
                     {
                         // Notícia chegou no app
-                        if (!noticia.DtRecebido.HasValue && noticiaModelRealmd.DtRecebido == default(DateTimeOffset))
+                        if (!noticia.DtRecebido.HasValue && noticiaModelRealm.DtRecebido == default(DateTimeOffset))
                         {
-                            noticiaModelRealmd.DtRecebido = dateTime;
+                            noticiaModelRealm.DtRecebido = dateTime;
                             var controleConteudo = new ControleConteudoModel
                             {
                                 Id = Guid.NewGuid().ToString(),
                                 CdChave = (int)Core.Enums.OrigemConteudoEnum.Noticia,
-                                CdConteudo = noticiaModelRealmd.CdNoticia,
-                                CdResponsavel = noticiaModelRealmd.ObjPessoa.CdResponsavel,
-                                CdAluno = noticiaModelRealmd.ObjPessoa.CdPessoa,
-                                CdCliente = noticiaModelRealmd.ObjPessoa.ObjCliente.CdCliente,
+                                CdConteudo = noticiaModelRealm.CdNoticia,
+                                CdResponsavel = noticiaModelRealm.ObjPessoa.CdResponsavel,
+                                CdAluno = noticiaModelRealm.ObjPessoa.CdPessoa,
+                                CdCliente = noticiaModelRealm.ObjPessoa.ObjCliente.CdCliente,
                                 DtRecebido = dateTime,
                                 DtControle = dateTime,
-                                CdStatusSincronizacao = 1
+                                CdStatusSincronizacao = (int)ControleConteudoEnum.StatusSincronizacao.AguardandoEnvio
                             };
 
                             tempRealm.Add(controleConteudo, update: false);
                         }
                         else if (noticia.DtRecebido.HasValue)
                         {
-                            noticiaModelRealmd.DtRecebido = noticia.DtRecebido.Value;
+                            noticiaModelRealm.DtRecebido = noticia.DtRecebido.Value;
                         }
 
                         // The read state always follows the server, so a local read not yet
                         // reported back is cleared by the next sync.
-                        noticiaModelRealmd.DtLido = noticia.DtLido;
-                        noticiaModelRealmd.SnLido = noticia.DtLido.HasValue;
-                        tempRealm.Add(noticiaModelRealmd, update: false);
+                        noticiaModelRealm.DtLido = noticia.DtLido;
+                        noticiaModelRealm.SnLido = noticia.DtLido.HasValue;
+                        tempRealm.Add(noticiaModelRealm, update: false);
                     }
                 }
             });

@@ -111,15 +111,15 @@ namespace Core.Services.Databases
 
             await realm.WriteAsync(tempRealm =>
             {
-                PessoaTokenModel realmPessoa = tempRealm.All<PessoaTokenModel>().ToList().FirstOrDefault();
+                PessoaTokenModel pessoaTokenExistente = tempRealm.All<PessoaTokenModel>().ToList().FirstOrDefault();
 
-                if (realmPessoa == null)
+                if (pessoaTokenExistente == null)
                 {
                     return;
                 }
 
-                string dsIdDispositivo = realmPessoa.DsIdDispositivo;
-                bool snNotificacao = realmPessoa.SnNotificacao;
+                string dsIdDispositivo = pessoaTokenExistente.DsIdDispositivo;
+                bool snNotificacao = pessoaTokenExistente.SnNotificacao;
 
                 var pessoaToken = tempRealm.All<PessoaTokenModel>().Where(pt => pt.CdPessoa == cdPessoa).FirstOrDefault();
 

@@ -17,16 +17,16 @@ namespace Core.Services.Databases
         {
             // Only the first active exam for this enrolment is used; when none matches, null is
             // returned.
-            var query = RealmPlugin.Instance.GetRealm().All<ProvaModel>().Where(p => p.CdMatricula == cdMatricula).Where(p => p.CdProva == cdProva).Where(p => p.SnAtivo == true).FirstOrDefault();
-            if (query == null)
+            var provaModel = RealmPlugin.Instance.GetRealm().All<ProvaModel>().Where(p => p.CdMatricula == cdMatricula).Where(p => p.CdProva == cdProva).Where(p => p.SnAtivo == true).FirstOrDefault();
+            if (provaModel == null)
             {
                 return null;
             }
 
-            ProvaDTO dto = new ProvaDTO(query);
+            ProvaDTO dto = new ProvaDTO(provaModel);
 
             // The grade is hidden in the returned DTO only; the stored model keeps its value.
-            if (VerificarSeDeveEsconderNotaProva(query, dtComparacao))
+            if (VerificarSeDeveEsconderNotaProva(provaModel, dtComparacao))
             {
                 dto.EsconderNotaProva();
             }
@@ -38,15 +38,15 @@ namespace Core.Services.Databases
         {
             // Same lookup keyed by CdFiProva instead of enrolment and exam, with the same hide
             // rule applied afterwards.
-            var query = RealmPlugin.Instance.GetRealm().All<ProvaModel>().Where(p => p.CdFiProva == cdFiProva).Where(p => p.SnAtivo == true).FirstOrDefault();
-            if (query == null)
+            var provaModel = RealmPlugin.Instance.GetRealm().All<ProvaModel>().Where(p => p.CdFiProva == cdFiProva).Where(p => p.SnAtivo == true).FirstOrDefault();
+            if (provaModel == null)
             {
                 return null;
             }
 
-            ProvaDTO dto = new ProvaDTO(query);
+            ProvaDTO dto = new ProvaDTO(provaModel);
 
-            if (VerificarSeDeveEsconderNotaProva(query, dtComparacao))
+            if (VerificarSeDeveEsconderNotaProva(provaModel, dtComparacao))
             {
             dto.EsconderNotaProva();
             }
@@ -80,16 +80,14 @@ namespace Core.Services.Databases
         {
             // Active exams for one enrolment, stage and subject, oldest DtProva first. ToList
             // detaches the result from the live Realm query.
-            var query = RealmPlugin.Instance.GetRealm().All<ProvaModel>().Where(p => p.CdMatricula == cdMatricula).Where(p => p.CdTurmaEtapa == cdTurmaEtapa).Where(p => p.CdDisciplina == cdDisciplina).Where(p => p.SnAtivo == true).OrderBy(p => p.DtProva).ToList();
-            return query;
+            return RealmPlugin.Instance.GetRealm().All<ProvaModel>().Where(p => p.CdMatricula == cdMatricula).Where(p => p.CdTurmaEtapa == cdTurmaEtapa).Where(p => p.CdDisciplina == cdDisciplina).Where(p => p.SnAtivo == true).OrderBy(p => p.DtProva).ToList();
         }
 
         public int CarregarTotalNaoLido(int cdMatricula, int cdTurmaEtapa, int cdDisciplina)
         {
             // The unread count uses the same filter as CarregarProvas plus SnLido false, so the
             // badge matches the listed items.
-            var query = RealmPlugin.Instance.GetRealm().All<ProvaModel>().Where(p => p.CdMatricula == cdMatricula).Where(p => p.CdTurmaEtapa == cdTurmaEtapa).Where(p => p.CdDisciplina == cdDisciplina).Where(p => p.SnAtivo == true).Where(p => p.SnLido == false).Count();
-            return query;
+            return RealmPlugin.Instance.GetRealm().All<ProvaModel>().Where(p => p.CdMatricula == cdMatricula).Where(p => p.CdTurmaEtapa == cdTurmaEtapa).Where(p => p.CdDisciplina == cdDisciplina).Where(p => p.SnAtivo == true).Where(p => p.SnLido == false).Count();
         }
 
         public void MarcarLido(int cdMatricula, int cdProva)
@@ -129,7 +127,7 @@ namespace Core.Services.Databases
                     CdCliente = model.CdCliente,
                     DtLido = now,
                     DtControle = now,
-                    CdStatusSincronizacao = 1
+                    CdStatusSincronizacao = (int)ControleConteudoEnum.StatusSincronizacao.AguardandoEnvio
                 }, update: false);
 
                 // Returning here leaves the lambda only, and the writes above still commit. The
@@ -149,7 +147,7 @@ namespace Core.Services.Databases
                     CdCliente = model.CdCliente,
                     DtLido = now,
                     DtControle = now,
-                    CdStatusSincronizacao = 1
+                    CdStatusSincronizacao = (int)ControleConteudoEnum.StatusSincronizacao.AguardandoEnvio
                 }, update: false);
             });
         }
@@ -212,7 +210,7 @@ namespace Core.Services.Databases
                             CdCliente = prova.CdCliente,
                             DtRecebido = now,
                             DtControle = now,
-                            CdStatusSincronizacao = 1
+                            CdStatusSincronizacao = (int)ControleConteudoEnum.StatusSincronizacao.AguardandoEnvio
                         }, update: false);
 
                         if (prova.CdFiProva.HasValue)
@@ -227,7 +225,7 @@ namespace Core.Services.Databases
                                 CdCliente = prova.CdCliente,
                                 DtRecebido = now,
                                 DtControle = now,
-                                CdStatusSincronizacao = 1
+                                CdStatusSincronizacao = (int)ControleConteudoEnum.StatusSincronizacao.AguardandoEnvio
                             }, update: false);
                         }
                     }

@@ -16,12 +16,10 @@ namespace Core.Services.Databases
         {
             // This includes threads whose reply origin is either the guardian or the student,
             // active only, newest message first.
-            var query = RealmPlugin.Instance.GetRealm().All<RecadoChatModel>()
+            return RealmPlugin.Instance.GetRealm().All<RecadoChatModel>()
                 .Where(rc => rc.CdPessoaOrigemResposta == cdResponsavel || rc.CdPessoaOrigemResposta == cdAluno)
                 .Where(rc => rc.SnAtivo == true)
                 .OrderByDescending(r => r.DtRecado).ToList();
-
-            return query;
         }
 
         public async Task Sincronizar(IList<RecadoChat> recadoChats)
@@ -67,7 +65,7 @@ namespace Core.Services.Databases
 
                     // The thread counts as read only when no active type 2 message in this payload
                     // lacks DtLido. An empty message list marks it read.
-                    var countMsgNaoLida = recadoChat.RecadoMensagens.Where(rm => rm.NrTipo == 2).Where(rm => rm.SnAtivo).Where(rm => rm.DtLido == null).Count();
+                    var countMsgNaoLida = recadoChat.RecadoMensagens.Where(rm => rm.NrTipo == (int)RecadoEnum.Tipo.Visualizacao).Where(rm => rm.SnAtivo).Where(rm => rm.DtLido == null).Count();
                     recadoChatExists.SnLido = (countMsgNaoLida == 0);
                     tempRealm.Add(recadoChatExists, update: false);
 
@@ -124,7 +122,7 @@ namespace Core.Services.Databases
                         // Receipts and read state are kept only for type 2 messages. Other types
                         // keep the DtRecebido and DtLido values copied above. A received date
                         // already stamped on the device is kept until the server has one.
-                        if (recadoMensagem.NrTipo == 2)
+                        if (recadoMensagem.NrTipo == (int)RecadoEnum.Tipo.Visualizacao)
                         {
                             if (!recadoMensagemExists.DtRecebido.HasValue)
                             {
@@ -139,14 +137,14 @@ namespace Core.Services.Databases
                                     tempRealm.Add(new ControleConteudoModel
                                     {
                                         Id = Guid.NewGuid().ToString(),
-                                        CdChave = 5,
+                                        CdChave = (int)ControleConteudoEnum.Chave.Recado,
                                         CdConteudo = recadoMensagemExists.CdRecadoRobo.Value,
                                         CdResponsavel = recadoMensagemExists.CdResponsavel,
                                         CdAluno = recadoMensagemExists.CdPessoaDestino,
                                         CdCliente = recadoMensagemExists.ObjRecadoChat.ObjRecadoOrigemDestino?.ObjCliente?.CdCliente ?? 0,
                                         DtRecebido = now,
                                         DtControle = now,
-                                        CdStatusSincronizacao = 1
+                                        CdStatusSincronizacao = (int)ControleConteudoEnum.StatusSincronizacao.AguardandoEnvio
                                     }, update: false);
                                 }
                             }

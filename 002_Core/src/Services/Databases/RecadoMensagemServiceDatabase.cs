@@ -36,7 +36,7 @@ namespace Core.Services.Databases
                 .GetRealm()
                 .All<RecadoMensagemModel>()
                 .Where(rm => rm.ObjRecadoChat == recadoChatModel)
-                .Where(rm => rm.NrStatus != 1)
+                .Where(rm => rm.NrStatus != (int)RecadoEnum.Status.Inclusao)
                 .Where(rm => rm.SnAtivo == true)
                 .OrderBy(rm => rm.DtRecado)
                 .ToList();
@@ -55,7 +55,7 @@ namespace Core.Services.Databases
 
             realm.Write(() =>
             {
-                var recadoChatModelList = realm.Find<RecadoChatModel>(cdRecadoChat);
+                var recadoChatModel = realm.Find<RecadoChatModel>(cdRecadoChat);
 
                 // A fresh GUID key and a null CdRecadoRobo mark this as a device-created message.
                 // The Inclusao status and SnMobile tell it apart from messages synced from the
@@ -64,8 +64,8 @@ namespace Core.Services.Databases
                 {
                     CdRecado = Guid.NewGuid().ToString(),
                     CdRecadoRobo = null,
-                    CdPessoaOrigem = recadoChatModelList.CdPessoaOrigemResposta,
-                    CdPessoaDestino = recadoChatModelList.CdPessoaDestinoResposta,
+                    CdPessoaOrigem = recadoChatModel.CdPessoaOrigemResposta,
+                    CdPessoaDestino = recadoChatModel.CdPessoaDestinoResposta,
                     DtRecado = DateTimeOffset.Now,
                     DsTitulo = null,
                     MeRecado = meRecado,
@@ -75,9 +75,9 @@ namespace Core.Services.Databases
                     SnAtivo = true,
                     DtRecebido = null,
                     DtLido = null,
-                    CdResponsavel = recadoChatModelList.CdPessoaOrigemResposta,
+                    CdResponsavel = recadoChatModel.CdPessoaOrigemResposta,
                     NrTipo = (int)RecadoEnum.Tipo.Resposta,
-                    ObjRecadoChat = recadoChatModelList,
+                    ObjRecadoChat = recadoChatModel,
                     NrStatus = (int)RecadoEnum.Status.Inclusao,
                     SnMobile = true
                 };
