@@ -1,3 +1,4 @@
+using Core.Constants;
 using Core.Helpers;
 using Core.Models;
 using System;
@@ -259,7 +260,7 @@ namespace Core.DTOs
 					return _dsSituacaoOriginalMensalidade;
 
 				// Exact, case-sensitive match; any other spelling skips the due-date check.
-				if (_dsSituacaoOriginalMensalidade != "Pagamento Pendente")
+				if (_dsSituacaoOriginalMensalidade != SituacaoMensalidadeConstant.PagamentoPendente)
 					return _dsSituacaoOriginalMensalidade;
 
 				if (VerificarSeEstaPendenteVencimento())
@@ -279,7 +280,7 @@ namespace Core.DTOs
 					return CarregarCorDoResource("CorMensalidadePaga");
 
 				// Every unpaid status other than "Pagamento Pendente" shares the pending colour.
-				if (_dsSituacaoOriginalMensalidade != "Pagamento Pendente")
+				if (_dsSituacaoOriginalMensalidade != SituacaoMensalidadeConstant.PagamentoPendente)
 					return CarregarCorDoResource("CorMensalidadePendente");
 
 				if (VerificarSeEstaPendenteVencimento())

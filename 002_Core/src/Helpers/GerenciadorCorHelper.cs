@@ -1,3 +1,5 @@
+using Core.Constants;
+
 namespace Core.Helpers
 {
     /// <summary>
@@ -27,29 +29,29 @@ namespace Core.Helpers
             // Matching is exact and case-sensitive, so "red" or " RED" gets the fallback.
             switch (temaConstant)
             {
-                case "RED": corPadrao = "F44336"; break;
-                case "RED_LANRATOR": corPadrao = "A13437"; break;
-                case "PINK": corPadrao = "E91E63"; break;
-                case "PURPLE": corPadrao = "9C27B0"; break;
-                case "DEEP_PURPLE": corPadrao = "673AB7"; break;
-                case "INDIGO": corPadrao = "3F51B5"; break;
-                case "BLUE": corPadrao = "2196F3"; break;
-                case "BLUE_WELRIFEN": corPadrao = "003070"; break;
-                case "LIGHT_BLUE": corPadrao = "03A9F4"; break;
-                case "CYAN": corPadrao = "00BCD4"; break;
-                case "TEAL": corPadrao = "009688"; break;
-                case "GREEN": corPadrao = "4CAF50"; break;
-                case "LIGHT_GREEN": corPadrao = "8BC34A"; break;
-                case "LIME": corPadrao = "CDDC39"; break;
-                case "YELLOW": corPadrao = "FFEB3B"; break;
-                case "AMBER": corPadrao = "FFC107"; break;
-                case "ORANGE": corPadrao = "FF9800"; break;
-                case "DEEP_ORANGE": corPadrao = "FF5722"; break;
-                case "BROWN": corPadrao = "795548"; break;
-                case "GREY": corPadrao = "9E9E9E"; break;
-                case "BLUE_GREY": corPadrao = "607D8B"; break;
-                case "BLACK": corPadrao = "000000"; break;
-                case "BLUE_LORBETRA": corPadrao = "18355E"; break;
+                case TemaConstant.RED: corPadrao = "F44336"; break;
+                case TemaConstant.RED_LANRATOR: corPadrao = "A13437"; break;
+                case TemaConstant.PINK: corPadrao = "E91E63"; break;
+                case TemaConstant.PURPLE: corPadrao = "9C27B0"; break;
+                case TemaConstant.DEEP_PURPLE: corPadrao = "673AB7"; break;
+                case TemaConstant.INDIGO: corPadrao = "3F51B5"; break;
+                case TemaConstant.BLUE: corPadrao = "2196F3"; break;
+                case TemaConstant.BLUE_WELRIFEN: corPadrao = "003070"; break;
+                case TemaConstant.LIGHT_BLUE: corPadrao = "03A9F4"; break;
+                case TemaConstant.CYAN: corPadrao = "00BCD4"; break;
+                case TemaConstant.TEAL: corPadrao = "009688"; break;
+                case TemaConstant.GREEN: corPadrao = "4CAF50"; break;
+                case TemaConstant.LIGHT_GREEN: corPadrao = "8BC34A"; break;
+                case TemaConstant.LIME: corPadrao = "CDDC39"; break;
+                case TemaConstant.YELLOW: corPadrao = "FFEB3B"; break;
+                case TemaConstant.AMBER: corPadrao = "FFC107"; break;
+                case TemaConstant.ORANGE: corPadrao = "FF9800"; break;
+                case TemaConstant.DEEP_ORANGE: corPadrao = "FF5722"; break;
+                case TemaConstant.BROWN: corPadrao = "795548"; break;
+                case TemaConstant.GREY: corPadrao = "9E9E9E"; break;
+                case TemaConstant.BLUE_GREY: corPadrao = "607D8B"; break;
+                case TemaConstant.BLACK: corPadrao = "000000"; break;
+                case TemaConstant.BLUE_LORBETRA: corPadrao = "18355E"; break;
 
                 // Unknown names get the fallback, so the result is never null.
                 default:

@@ -1,3 +1,4 @@
+using Core.Constants;
 using Core.Exceptions;
 using Core.Helpers;
 using Core.Interfaces;
@@ -136,7 +137,7 @@ namespace Core.Services
                     await _navigation.PopModalAsync();
                     await _navigation.ChangeDetail<CursoViewModel>(tituloTela, apagarCacheNavegacao);
                 }
-                else if (tela == "GALERIA_FOTO")
+                else if (tela == LinkRecursoTelaConstant.GaleriaFoto)
                 {
                     await _navigation.PopModalAsync();
                     await _navigation.ChangeDetail<GaleriaFotoViewModel>(tituloTela, parameters, apagarCacheNavegacao);
@@ -186,7 +187,7 @@ namespace Core.Services
                     await _navigation.PopModalAsync();
                     await _navigation.ChangeDetail<NoticiaDetalheViewModel>(tituloTela, parameters, apagarCacheNavegacao);
                 }
-                else if (tela == "PARECER_DESCRITIVO")
+                else if (tela == LinkRecursoTelaConstant.ParecerDescritivo)
                 {
                     await _navigation.PopModalAsync();
                     await _navigation.ChangeDetail<ParecerDescritivoViewModel>(tituloTela, parameters, apagarCacheNavegacao);
@@ -221,12 +222,12 @@ namespace Core.Services
                     await _navigation.PopModalAsync();
                     await _navigation.ChangeDetail<TarefaDetalheViewModel>(tituloTela, parameters, apagarCacheNavegacao);
                 }
-                else if (tela == "TERMINAL_ACESSO")
+                else if (tela == LinkRecursoTelaConstant.TerminalAcesso)
                 {
                     await _navigation.PopModalAsync();
                     await _navigation.ChangeDetail<TerminalAcessoViewModel>(tituloTela, parameters, apagarCacheNavegacao);
                 }
-                else if (tela == "MENU_CUSTOMIZADO")
+                else if (tela == LinkRecursoTelaConstant.MenuCustomizado)
                 {
                     await _navigation.PopModalAsync();
                     await _navigation.ChangeDetail<MenuCustomizadoViewModel>(tituloTela, parameters, apagarCacheNavegacao);

@@ -1,3 +1,4 @@
+using Core.Constants;
 using Core.DTOs;
 using Core.DTOs.Api;
 using Core.Extensions;
@@ -202,7 +203,7 @@ namespace Core.ViewModels
                 return;
             }
 
-            if (item.DsChave == "MENU-PERFIL")
+            if (item.DsChave == MenuConstant.Perfil)
             {
                 // Saves the profile before switching the theme, so later loads of the
                 // configuration see the new profile.
@@ -220,7 +221,7 @@ namespace Core.ViewModels
                 return;
             }
 
-            if (item.DsChave == "MENU-BOLETIM")
+            if (item.DsChave == MenuConstant.Boletim)
             {
                 // iOS uses single-page versions of report card and lessons; other platforms use
                 // tabbed ones.
@@ -234,7 +235,7 @@ namespace Core.ViewModels
                 }
             }
 
-            if (item.DsChave == "MENU-AULA")
+            if (item.DsChave == MenuConstant.Aula)
             {
                 if (Device.RuntimePlatform == Device.iOS)
                 {
@@ -246,17 +247,17 @@ namespace Core.ViewModels
                 }
             }
 
-            if (item.DsChave == "MENU-LINHA-DO-TEMPO")
+            if (item.DsChave == MenuConstant.LinhaDoTempo)
             {
                 await _navigation.ChangeDetail<TimelineViewModel>(item.DsMenu, false);
             }
 
-            if (item.DsChave == "MENU-CURSO")
+            if (item.DsChave == MenuConstant.Curso)
             {
                 await _navigation.ChangeDetail<CursoViewModel>(item.DsMenu, false);
             }
 
-            if (item.DsChave == "MENU-GERENCIAR-PERFIL")
+            if (item.DsChave == MenuConstant.GerenciarPerfil)
             {
                 await _navigation.ChangeDetail<GerenciarPerfilViewModel>(item.DsMenu, false);
 
@@ -265,79 +266,79 @@ namespace Core.ViewModels
                 AbreOpcoes();
             }
 
-            if (item.DsChave == "MENU-CONFIGURACAO")
+            if (item.DsChave == MenuConstant.Configuracao)
             {
                 await _navigation.ChangeDetail<ConfiguracaoViewModel>(item.DsMenu, false);
             }
 
-            if (item.DsChave == "MENU-MENSALIDADE")
+            if (item.DsChave == MenuConstant.Mensalidade)
             {
                 await _navigation.ChangeDetail<MensalidadeViewModel>(item.DsMenu, false);
             }
 
-            if (item.DsChave == "MENU-HORARIO")
+            if (item.DsChave == MenuConstant.Horario)
             {
                 await _navigation.ChangeDetail<HorarioViewModel>(item.DsMenu, false);
             }
 
-            if (item.DsChave == "MENU-MATERIAL-APOIO")
+            if (item.DsChave == MenuConstant.MaterialApoio)
             {
                 await _navigation.ChangeDetail<MaterialApoioViewModel>(item.DsMenu, false);
             }
 
-            if (item.DsChave == "MENU-RECADO")
+            if (item.DsChave == MenuConstant.Recado)
             {
                 await _navigation.ChangeDetail<RecadoViewModel>(item.DsMenu, false);
             }
 
-            if (item.DsChave == "MENU-NOTICIA")
+            if (item.DsChave == MenuConstant.Noticia)
             {
                 await _navigation.ChangeDetail<NoticiaViewModel>(item.DsMenu, false);
             }
 
-            if (item.DsChave == "MENU-AVALIACAO-INSTITUCIONAL")
+            if (item.DsChave == MenuConstant.AvaliacaoInstitucional)
             {
                 await _navigation.ChangeDetail<AvaliacaoInstitucionalViewModel>(item.DsMenu, false);
             }
 
-            if (item.DsChave == "MENU-GALERIA-FOTO")
+            if (item.DsChave == MenuConstant.GaleriaFoto)
             {
                 // The "tela" value tells the web-resource screen which resource to request.
                 var parameters = new Dictionary<string, string>();
-                parameters.Add("tela", "GALERIA_FOTO");
+                parameters.Add("tela", LinkRecursoTelaConstant.GaleriaFoto);
                 await _navigation.ChangeDetail<GaleriaFotoViewModel>(item.DsMenu, parameters, false);
             }
 
-            if (item.DsChave == "MENU-TERMINAL-ACESSO")
+            if (item.DsChave == MenuConstant.TerminalAcesso)
             {
                 var parameters = new Dictionary<string, string>();
-                parameters.Add("tela", "TERMINAL_ACESSO");
+                parameters.Add("tela", LinkRecursoTelaConstant.TerminalAcesso);
                 await _navigation.ChangeDetail<TerminalAcessoViewModel>(item.DsMenu, parameters, false);
             }
 
-            if (item.DsChave == "MENU-PARECER-DESCRITIVO")
+            if (item.DsChave == MenuConstant.ParecerDescritivo)
             {
                 var parameters = new Dictionary<string, string>();
-                parameters.Add("tela", "PARECER_DESCRITIVO");
+                parameters.Add("tela", LinkRecursoTelaConstant.ParecerDescritivo);
                 await _navigation.ChangeDetail<ParecerDescritivoViewModel>(item.DsMenu, parameters, false);
             }
 
-            if (item.DsChave == "MENU-CANTINA")
+            if (item.DsChave == MenuConstant.Cantina)
             {
                 await _navigation.ChangeDetail<CantinaViewModel>(item.DsMenu, false);
             }
 
-            if (item.DsChave == "MENU-ROTINA")
+            if (item.DsChave == MenuConstant.Rotina)
             {
                 await _navigation.ChangeDetail<RotinaViewModel>(item.DsMenu, false);
             }
 
-            if (item.DsChave == "MENU-TAREFA")
+            if (item.DsChave == MenuConstant.Tarefa)
             {
                 await _navigation.ChangeDetail<TarefaViewModel>(item.DsMenu, false);
             }
 
-            if (item.DsChave == "INTERNO-MENU-CUSTOMIZADO")
+            if (item.DsChave == MenuConstant.MenuCustomizado)
             {
                 // Links meant for inside the app open in the web-resource screen, keyed by the
                 // custom-menu code. Other links are fetched and handed to the system launcher.
@@ -345,7 +346,7 @@ namespace Core.ViewModels
                 {
                     Dictionary<string, string> parameters = new Dictionary<string, string>();
                     parameters.Add("cd_menu_customizado", item.CdAppPerfilMenuCustomizado.ToString());
-                    parameters.Add("tela", "MENU_CUSTOMIZADO");
+                    parameters.Add("tela", LinkRecursoTelaConstant.MenuCustomizado);
                     await this._navigation.ChangeDetail<MenuCustomizadoViewModel>(item.DsMenu, parameters, true);
                 }
                 else
@@ -393,7 +394,7 @@ namespace Core.ViewModels
                 RecebeLinkRecursoDTOApi recebeLinkRecursoDTOApi =
                     await this._api
                         .CarregarLinkRecurso(
-                            "MENU_CUSTOMIZADO",
+                            LinkRecursoTelaConstant.MenuCustomizado,
                             codigoResponsavel,
                             codigoDependenteApi,
                             menuDTO.CdAppPerfilMenuCustomizado);

@@ -425,7 +425,7 @@ namespace Core.ViewModels
 
 			// For any role other than ALUNO, the reader is recorded as the responsible person, so
 			// both codes are equal.
-			if (_recadoChatModel.DsPapelDestino != "ALUNO") { cdPessoa = cdResponsavel; }
+			if (_recadoChatModel.DsPapelDestino != RecadoPapelConstant.Aluno) { cdPessoa = cdResponsavel; }
 
 			// Without a selected profile person, the conversation is shown but nothing is marked
 			// read and reply permission keeps its default.

@@ -1,3 +1,4 @@
+using Core.Constants;
 using Core.DTOs.Api;
 using Core.Enums;
 using Core.Helpers;
@@ -558,7 +559,7 @@ namespace Core.ViewModels
                     // For custom menus, DsTituloTelaDetalhe carries the menu key, and DsTitulo is
                     // used as the page title.
                     tmpParametros.Add("cd_menu_customizado", linhaTempoModel.DsTituloTelaDetalhe);
-                    tmpParametros.Add("tela", "MENU_CUSTOMIZADO");
+                    tmpParametros.Add("tela", LinkRecursoTelaConstant.MenuCustomizado);
                     await _navigation.PushAsync<MenuCustomizadoViewModel>(linhaTempoModel.DsTitulo, tmpParametros);
                     break;
             }

@@ -1,3 +1,4 @@
+using Core.Constants;
 using Core.DTOs;
 using Core.DTOs.Api;
 using Core.Interfaces;
@@ -51,16 +52,16 @@ namespace Core.Services.Databases
             // Pending means the original status text is one of these two exact strings; any other
             // text, including null, lands in the settled group.
             var listPendentes = listMensalidades
-                                    .Where(x => x.DsSituacaoOriginalMensalidade == "Pagamento Pendente" ||
-                                            x.DsSituacaoOriginalMensalidade == "Mensalidade Reservada")
+                                    .Where(x => x.DsSituacaoOriginalMensalidade == SituacaoMensalidadeConstant.PagamentoPendente ||
+                                            x.DsSituacaoOriginalMensalidade == SituacaoMensalidadeConstant.MensalidadeReservada)
                                     .OrderBy(m => m.DtVencimento)
                                     .ToList();
 
             // Pending is sorted oldest due date first, settled newest first, so the nearest due
             // bill leads each group.
             var listBaixadas = listMensalidades
-                                    .Where(x => x.DsSituacaoOriginalMensalidade != "Pagamento Pendente" &&
-                                            x.DsSituacaoOriginalMensalidade != "Mensalidade Reservada")
+                                    .Where(x => x.DsSituacaoOriginalMensalidade != SituacaoMensalidadeConstant.PagamentoPendente &&
+                                            x.DsSituacaoOriginalMensalidade != SituacaoMensalidadeConstant.MensalidadeReservada)
                                     .OrderByDescending(m => m.DtVencimento)
                                     .ToList();
 

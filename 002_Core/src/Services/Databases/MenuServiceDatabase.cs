@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using Core.Constants;
 using Core.DTOs;
 using Core.DTOs.Api;
 using Core.Interfaces;
@@ -36,10 +37,10 @@ namespace Core.Services.Databases
 
             var menus = tempRealm.All<MenuModel>()
                                         .Where(m =>
-                                                    m.DsChaveGrupo == "GRUPO-CURSO" ||
-                                                    m.DsChaveGrupo == "GRUPO-APP" ||
-                                                    m.DsChaveGrupo == "GRUPO-MENSAGEM" ||
-                                                    m.DsChaveGrupo == "GRUPO-AJUSTE"
+                                                    m.DsChaveGrupo == MenuGrupoConstant.Curso ||
+                                                    m.DsChaveGrupo == MenuGrupoConstant.App ||
+                                                    m.DsChaveGrupo == MenuGrupoConstant.Recado ||
+                                                    m.DsChaveGrupo == MenuGrupoConstant.Ajuste
                                         )
                                         .Where(m => m.SnAtivo == true);
 
@@ -83,7 +84,7 @@ namespace Core.Services.Databases
 
             var configuracaoModel = _configuracao.Carregar();
             var menuCurso = tempRealm.All<MenuModel>()
-                                        .Where(m => m.DsChaveGrupo == "GRUPO-CURSO")
+                                        .Where(m => m.DsChaveGrupo == MenuGrupoConstant.Curso)
                                         .Where(m => m.SnAtivo == true);
 
             if (turmaModel != null)
@@ -127,7 +128,7 @@ namespace Core.Services.Databases
             }
 
             var menuApp = tempRealm.All<MenuModel>()
-                                        .Where(m => m.DsChaveGrupo == "GRUPO-APP")
+                                        .Where(m => m.DsChaveGrupo == MenuGrupoConstant.App)
                                         .Where(m => m.SnAtivo == true);
             if (turmaModel != null)
             {
@@ -139,7 +140,7 @@ namespace Core.Services.Databases
             foreach (var menu in listaMenuAPP)
             {
                 // Permissão de financeiro
-                if (menu.DsChave == "MENU-MENSALIDADE" && !configuracaoModel.ObjPerfilSelecionado.ObjPessoa.SnFinanceiro)
+                if (menu.DsChave == MenuConstant.Mensalidade && !configuracaoModel.ObjPerfilSelecionado.ObjPessoa.SnFinanceiro)
                 {
                     continue;
                 }
@@ -153,7 +154,7 @@ namespace Core.Services.Databases
             }
 
             var menuMensagens = tempRealm.All<MenuModel>()
-                                         .Where(m => m.DsChaveGrupo == "GRUPO-MENSAGEM")
+                                         .Where(m => m.DsChaveGrupo == MenuGrupoConstant.Recado)
                                          .Where(m => m.SnAtivo == true);
             if (turmaModel != null)
             {
@@ -193,14 +194,14 @@ namespace Core.Services.Databases
                         DsMenu = menuCustomizado.DsMenu,
                         CdAppPerfilMenuCustomizado = menuCustomizado.CdAppPerfilMenuCustomizado,
                         SnAbrirLinkDentroApp = menuCustomizado.SnAbrirLinkDentroApp,
-                        DsChave = "INTERNO-MENU-CUSTOMIZADO",
+                        DsChave = MenuConstant.MenuCustomizado,
                         Template = 2
                     });
                 }
             }
 
             var menuAjustes = tempRealm.All<MenuModel>()
-                           .Where(m => m.DsChaveGrupo == "GRUPO-AJUSTE")
+                           .Where(m => m.DsChaveGrupo == MenuGrupoConstant.Ajuste)
                            .Where(m => m.SnAtivo == true);
             if (turmaModel != null)
             {
@@ -216,12 +217,12 @@ namespace Core.Services.Databases
                 {
                     CdTurma = 0, //Cod turma do servidor menu app
                     ObjTurma = turmaModel,
-                    DsChave = "MENU-CONFIGURACAO",
+                    DsChave = MenuConstant.Configuracao,
                     DsMenu = "Configurações",
                     SnPermitirDesmarcar = false,
                     SnAtivo = true,
                     DsGrupo = "Ajustes",
-                    DsChaveGrupo = "GRUPO-AJUSTE",
+                    DsChaveGrupo = MenuGrupoConstant.Ajuste,
                     NrOrdem = 1
                 });
 
@@ -283,7 +284,7 @@ namespace Core.Services.Databases
                 listaMenu.Add(new MenuDTO
                 {
                     DsMenu = $"{perfil.ObjPessoa.DsNome}\n{perfil.ObjPessoa.ObjCliente.DsCliente}",
-                    DsChave = "MENU-PERFIL",
+                    DsChave = MenuConstant.Perfil,
                     Template = 0,
                     ObjPerfil = perfil
                 });
@@ -292,7 +293,7 @@ namespace Core.Services.Databases
             listaMenu.Add(new MenuDTO
             {
                 DsMenu = "Gerenciar perfis",
-                DsChave = "MENU-GERENCIAR-PERFIL",
+                DsChave = MenuConstant.GerenciarPerfil,
                 Template = 0
             });
 
