@@ -3,7 +3,6 @@ using Core.Enums;
 using Core.Extensions;
 using Core.Interfaces;
 using Core.Models;
-using Core.Resources;
 using System.Collections.Generic;
 using Xamarin.Forms;
 

@@ -1,5 +1,3 @@
-using Core.Enumerations;
-using Core.Util.Constantes;
 using Realms;
 using System;
 

@@ -1,5 +1,4 @@
 using Autofac;
-using Core.ApplicationServices;
 using Core.Constants;
 using Core.Delegates;
 using Core.DTOs;

@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using Xamarin.Forms;
 using Core.Interfaces;
 using Core.Models;
-using Core.ApplicationServices;
 using System.Collections.Generic;
 using Core.Plugins;
 using System.Net.Http;
